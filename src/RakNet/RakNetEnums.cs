@@ -1,0 +1,17 @@
+using RakNet;
+
+namespace RakNet
+{
+	/// <summary>
+	/// Send priority and reliability options for network messages.
+	/// </summary>
+	public enum RakNetEnums
+	{
+		IMMEDIATE_PRIORITY,
+ 		RELIABLE_ORDERED,
+		UNRELIABLE,
+		HIGH_PRIORITY,
+		MEDIUM_PRIORITY,
+		LOW_PRIORITY,
+	}
+}
