@@ -503,6 +503,10 @@ namespace Beat_Hazard_XNA
         /// <summary>
         /// Returns the new row's index. When subCol is omitted, the subtext uses the main colour.
         /// </summary>
+        public int addItem(int val, string txt, string subTxt)
+        {
+            return addItem(val, txt, subTxt, null, true, Game1.Color_Body);
+        }
         public int addItem(int val, string txt, string subTxt, hgeSprite sprite, bool centered, Color col, Color? subCol = null)
         {
             CmenuItem p = new CmenuItem();

@@ -268,7 +268,7 @@ namespace Beat_Hazard_XNA
         /// The position is accepted but not used; every effect plays centred at the player's
         /// effects volume with no pitch shift.
         /// </summary>
-        public void playExplosion(Vector2? pos)
+        public void playExplosion(Vector2? pos = null)
         {
             if (!loaded)
                 return;
@@ -431,7 +431,7 @@ namespace Beat_Hazard_XNA
                 playShipFireMainIdx = (playShipFireMainIdx + 1) % 4;
             }
         }
-        public void playBackWoosh(Vector2? pos)
+        public void playBackWoosh(Vector2? pos = null)
         {
             if (!loaded)
                 return;

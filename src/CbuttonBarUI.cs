@@ -1,6 +1,5 @@
-using Audiosurf;
 using Beat_Hazard_XNA;
-using Beat_Hazard_XNA.Source.Game.Enums;
+using static Beat_Hazard_XNA.Enums;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -35,12 +34,12 @@ namespace Beat_Hazard_XNA
         /// <summary>
         /// Must run before loadContent, clear or any setter, because they all index the slot array
         /// created here. Slots are indexed by the Ebuttons value, so the array length follows
-        /// EButtons_Num.
+        /// Ebuttons_numButtons.
         /// </summary>
         public void init(Game1 gamePtr)
         {
-            button = new Sbutton[(int)Ebuttons.EButtons_Num];
-            for (int i = 0; i < (int)Ebuttons.EButtons_Num; i++)
+            button = new Sbutton[(int)Ebuttons.Ebuttons_numButtons];
+            for (int i = 0; i < (int)Ebuttons.Ebuttons_numButtons; i++)
             {
                 button[i] = new Sbutton();
             }
@@ -59,18 +58,18 @@ namespace Beat_Hazard_XNA
         /// </summary>
         public bool loadContent()
         {
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxA] = game.spriteMgr.loadSprite("xboxA");
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxB] = game.spriteMgr.loadSprite("xboxB");
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxX] = game.spriteMgr.loadSprite("xboxX");
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxY] = game.spriteMgr.loadSprite("xboxY");
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxR] = game.spriteMgr.loadSprite("xbox_RStick");
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxL] = game.spriteMgr.loadSprite("xbox_LStick");
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxRTrigger] = game.spriteMgr.loadSprite("xbox_RTrigger");
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxLTrigger] = game.spriteMgr.loadSprite("xbox_LTrigger");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_A] = game.spriteMgr.loadSprite("xboxA");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_B] = game.spriteMgr.loadSprite("xboxB");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_X] = game.spriteMgr.loadSprite("xboxX");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_Y] = game.spriteMgr.loadSprite("xboxY");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_RStick] = game.spriteMgr.loadSprite("xbox_RStick");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_LStick] = game.spriteMgr.loadSprite("xbox_LStick");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_RTrigger] = game.spriteMgr.loadSprite("xbox_RTrigger");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_LTrigger] = game.spriteMgr.loadSprite("xbox_LTrigger");
 
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XBoxRBumper] = game.spriteMgr.loadSprite("xbox_RBumper");
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XBoxLBumper] = game.spriteMgr.loadSprite("xbox_LBumper");
-            buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxDpad] = game.spriteMgr.loadSprite("xboxDpad");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_RBumper] = game.spriteMgr.loadSprite("xbox_RBumper");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_LBumper] = game.spriteMgr.loadSprite("xbox_LBumper");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_Dpad] = game.spriteMgr.loadSprite("xboxDpad");
             setXboxButtons();
 
             return true;
@@ -82,7 +81,7 @@ namespace Beat_Hazard_XNA
         /// </summary>
         public void clear()
         {
-            for (int i = 0; i < (int)Ebuttons.EButtons_Num; i++)
+            for (int i = 0; i < (int)Ebuttons.Ebuttons_numButtons; i++)
             {
                 button[i].active = false;
             }
@@ -192,7 +191,7 @@ namespace Beat_Hazard_XNA
             // rightmost and lower ones extend leftwards. Each visible slot moves the cursor left
             // by half its text width, a quarter of its sprite width, 5 px padding and a 40 px gap.
             // For example, text 60 wide and a sprite 64 wide give 30 + 16 + 5 + 40 = 91 px.
-            for (int i = (int)Ebuttons.EButtons_Num - 1; i >= 0; i--)
+            for (int i = (int)Ebuttons.Ebuttons_numButtons - 1; i >= 0; i--)
             {
                 if (button[i].active)
                 {
@@ -223,29 +222,29 @@ namespace Beat_Hazard_XNA
         public void setXboxButtons()
         {
             //A
-            button[(int)Ebuttons.EButtons_A].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxA];
+            button[(int)Ebuttons.Ebuttons_A].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_A];
             //B
-            button[(int)Ebuttons.EButtons_B].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxB];
+            button[(int)Ebuttons.Ebuttons_B].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_B];
             //X
-            button[(int)Ebuttons.EButtons_X].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxX];
+            button[(int)Ebuttons.Ebuttons_X].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_X];
             //Y
-            button[(int)Ebuttons.EButtons_Y].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxY];
+            button[(int)Ebuttons.Ebuttons_Y].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_Y];
             //left stick
-            button[(int)Ebuttons.EButtons_LStick].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxL];
+            button[(int)Ebuttons.Ebuttons_LStick].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_LStick];
             //right stick
-            button[(int)Ebuttons.EButtons_RStick].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxR];
+            button[(int)Ebuttons.Ebuttons_RStick].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_RStick];
 
             //left trigger
-            button[(int)Ebuttons.EButtons_LTrigger].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxLTrigger];
+            button[(int)Ebuttons.Ebuttons_LTrigger].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_LTrigger];
             //right trigger
-            button[(int)Ebuttons.EButtons_RTrigger].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxRTrigger];
+            button[(int)Ebuttons.Ebuttons_RTrigger].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_RTrigger];
 
             //left bumper
-            button[(int)Ebuttons.EButton_LBumper].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XBoxLBumper];
+            button[(int)Ebuttons.Ebuttons_LBumper].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_LBumper];
             //right bumper
-            button[(int)Ebuttons.EButton_RBumper].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XBoxRBumper];
+            button[(int)Ebuttons.Ebuttons_RBumper].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_RBumper];
 
-            button[(int)Ebuttons.EButtons_DPad].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxDpad];
+            button[(int)Ebuttons.Ebuttons_Dpad].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_Dpad];
 
         }
 
@@ -258,68 +257,68 @@ namespace Beat_Hazard_XNA
             if (game.inputMgr.input[0].isUsingMouse())
             {
                 //enter
-                button[(int)Ebuttons.EButtons_A].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_PCEnter];
+                button[(int)Ebuttons.Ebuttons_A].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_Enter];
                 //esc
-                button[(int)Ebuttons.EButtons_B].spr = buttonSprites[(int)EbuttonSprite.EButtonSprite_PCESC];
+                button[(int)Ebuttons.Ebuttons_B].spr = buttonSprites[(int)EbuttonSprite.EbuttonSprite_Esc];
 
-                button[(int)Ebuttons.EButtons_X].spr = buttonSprites[(int)xspr];
-                button[(int)Ebuttons.EButtons_Y].spr = buttonSprites[(int)yspr];
+                button[(int)Ebuttons.Ebuttons_X].spr = buttonSprites[(int)xspr];
+                button[(int)Ebuttons.Ebuttons_Y].spr = buttonSprites[(int)yspr];
             }
         }
 
         public hgeSprite getPCEnter()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_PCEnter];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_Enter];
         }
 
         public hgeSprite getXboxA()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxA];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_A];
         }
 
         public hgeSprite getXboxB()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxB];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_B];
         }
 
         public hgeSprite getXboxX()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxX];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_X];
         }
 
         public hgeSprite getXboxY()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxY];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_Y];
         }
 
         public hgeSprite getXboxLStick()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxL];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_LStick];
         }
 
         public hgeSprite getXboxRStick()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxR];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_RStick];
         }
 
         public hgeSprite getXboxLTrigger()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxLTrigger];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_LTrigger];
         }
 
         public hgeSprite getXboxRTrigger()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_XboxRTrigger];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_RTrigger];
         }
 
         public hgeSprite getXboxLBumper()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_XBoxLBumper];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_LBumper];
         }
 
         public hgeSprite getXboxRBumper()
         {
-            return buttonSprites[(int)EbuttonSprite.EButtonSprite_XBoxRBumper];
+            return buttonSprites[(int)EbuttonSprite.EbuttonSprite_RBumper];
         }
 
         /// <summary>

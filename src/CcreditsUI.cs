@@ -252,7 +252,7 @@ namespace Beat_Hazard_XNA
 
             // Translator credits appear only for languages other than English. The list is longer
             // in that case, but nothing depends on item positions.
-            if (game.language != Enums.Elanguage.Elanguage_EN)
+            if (game.language != Enums.Elanguage.ElanguageEnglish)
             {
                 menu.addItem(0, game.strings.LangCredit1, "", null, true, Game1.Color_Title, Game1.Color_Body);
                 menu.addItem(0, game.strings.LangCredit2, "", null, true, Game1.Color_Body, Game1.Color_Body);

@@ -547,7 +547,7 @@ namespace Beat_Hazard_XNA
                         CsongSave s = game.playerMgr.getSongSave(survivalSongIdx);
                         game.music.setCurrSong(s, s.score, s.percentComplete);
                     }
-                    else if (game.playType == Enums.EplayType.EplayType_InOrder)
+                    else if (game.playType == Enums.EplayType.EplayType_ChooseTrack)
                     {
                         survivalSongIdx = game.playerMgr.getNextSongSave(survivalSongIdx);
                         CsongSave s = game.playerMgr.getSongSave(survivalSongIdx);

@@ -74,7 +74,7 @@ namespace Beat_Hazard_XNA
                 text = game.strings.CongratulationsNEWBESTTIME;
                 timerIn += 0.25f;
                 game.spotEffectMgr.doStampInEffect(text, null, pos, Game1.Color_Body, 0, 0.5f, timerIn, true, false);
-                int out_int = game.statsMgr.getSurvivalBestTime();
+                int out_int = (int)game.statsMgr.getSurvivalBestTime();
             }
 
             text = game.strings.Score_lwr;
@@ -97,7 +97,7 @@ namespace Beat_Hazard_XNA
                 text = game.strings.NewHighScore;
                 timerIn += 0.25f;
                 game.spotEffectMgr.doStampInEffect(text, null, pos, Game1.Color_Body, 0, 0.5f, timerIn, true, false);
-                int out_int = game.statsMgr.getSurvivalHighscore();
+                int out_int = (int)game.statsMgr.getSurvivalHighscore();
             }
 
             game.buttonBarUI.setButton(Enums.Ebuttons.Ebuttons_X, true, "BRAG TO FRIENDS");

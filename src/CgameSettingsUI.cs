@@ -450,7 +450,7 @@ namespace Beat_Hazard_XNA
                 else if (game.inputMgr.input[0].isBackPressed())
                 {
                     game.audioMgr.playUiBack();
-                    if (game.playType == Enums.Eplaytype.Eplaytype_singlePlayer)
+                    if (game.playType == Enums.EplayType.EplayType_ChooseTrack)
                     {
                         game.setGameMode(Enums.EgameMode.EgameMode_SelectMusic);
                     }

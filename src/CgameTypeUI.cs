@@ -234,7 +234,7 @@ namespace Beat_Hazard_XNA
 				if (mainMenu.getSelectedItem().getVal() == 1)
 				{
 		
-					if (game.playType == Enums.EplayType.EplayType_PlayList)
+					if (game.playType == Enums.EplayType.EplayType_ChooseTrack)
 					{
 						game.setGameMode(Enums.EgameMode.EgameMode_SelectMusic);
 					}
@@ -256,7 +256,7 @@ namespace Beat_Hazard_XNA
 					{
 						game.survivalMode = true;
 					
-						if (game.playType == Enums.EplayType.EplayType_PlayList)
+						if (game.playType == Enums.EplayType.EplayType_ChooseTrack)
 						{
 							game.setGameMode(Enums.EgameMode.EgameMode_SelectMusic);
 						}
@@ -284,7 +284,7 @@ namespace Beat_Hazard_XNA
 						
 						game.bossRush = true;
 
-						if (game.playType == Enums.EplayType.EplayType_PlayList)
+						if (game.playType == Enums.EplayType.EplayType_ChooseTrack)
 						{
 							game.setGameMode(Enums.EgameMode.EgameMode_SelectMusic);
 						}
@@ -308,7 +308,7 @@ namespace Beat_Hazard_XNA
 					{
 						game.chillMode = true;
 
-						if (game.playType == Enums.EplayType.EplayType_PlayList)
+						if (game.playType == Enums.EplayType.EplayType_ChooseTrack)
 						{
 							game.setGameMode(Enums.EgameMode.EgameMode_SelectMusic);
 						}

@@ -230,7 +230,7 @@ namespace Beat_Hazard_XNA
 			Vector2 pos = Vector2.Zero;
 			Color col = Color.White;
 			
-			int height2 = game.height2;
+			int height2 = (int)game.height2;
 			
 			dpos.X = game.width2;
 			dpos.Y = 130;

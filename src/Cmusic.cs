@@ -357,7 +357,7 @@ namespace Beat_Hazard_XNA {
             // On menu screens the song picker is called with true; everywhere else it is called
             // with false.
             if (game.gameMode.Equals(Enums.EgameMode.EgameMode_MivaVex)
-                || game.gameMode.Equals(Enums.EgameMode.EgameMode_Menu)) {
+                || game.gameMode.Equals(Enums.EgameMode.EgameMode_MainMenu)) {
                 this.currentRandomSongSaveIdx = game.playerMgr.getRandomSongSave(true);
             } else {//fair game
                 this.currentRandomSongSaveIdx = game.playerMgr.getRandomSongSave(false);
@@ -388,7 +388,7 @@ namespace Beat_Hazard_XNA {
             // Must come after currDuration is set, because the magic number adds the duration.
             this.currMagicNumber = this.calcMagicNumber();
 
-            if (game.gameMode.Equals(Enums.EgameMode.EgameMode_Menu)) {
+            if (game.gameMode.Equals(Enums.EgameMode.EgameMode_MainMenu)) {
                 // On the menu the duration-based value is replaced with a random one below 1000.
                 currMagicNumber = game.rand.Next(1000);
             }
@@ -436,7 +436,7 @@ namespace Beat_Hazard_XNA {
         public bool playFile(CsongSave songSave) {
             game.song.setMediaSource(songSave.songSource);
             Song song;
-            if (songSave.songSource.Equals(Enums.EsongSource.EsongSource_Builtin)) {
+            if (songSave.songSource.Equals(Enums.SongSource.BuiltIn)) {
                 song = game.song.builtInSong[songSave.mediaIdx];
             } else {
                 if (game.song.currentMediaLibrary.IsDisposed) {
@@ -491,7 +491,7 @@ namespace Beat_Hazard_XNA {
         }
 
         static Color getSamplePowerColor_col, getSamplePowerColor_col1, getSamplePowerColor_col2;
-        public Color getSamplePowerColor(int i, int idx, bool invader = false) {
+        public Color getSamplePowerColor(int i, int idx, bool append = false) {
             switch (idx) {
                 case 0:
                 default:

@@ -226,32 +226,32 @@ namespace Beat_Hazard_XNA
 
                 switch ((int)packet.data[0])
                 {
-                    case (int)DefaultMessageIDTypes.ID_CONNECTION_ATTEMPT_FAILED:
+                    case (int)RakNetID.ID_CONNECTION_ATTEMPT_FAILED:
                         game.debugMsg("======= ID_CONNECTION_ATTEMPT_FAILED.\n");
                         setConnectionDropped();
                         break;
-                    case (int)DefaultMessageIDTypes.ID_REMOTE_DISCONNECTION_NOTIFICATION:
+                    case (int)RakNetID.ID_REMOTE_DISCONNECTION_NOTIFICATION:
                         game.debugMsg("======= Another client has disconnected.\n");
                         setConnectionDropped();
                         break;
-                    case (int)DefaultMessageIDTypes.ID_REMOTE_CONNECTION_LOST:
+                    case (int)RakNetID.ID_REMOTE_CONNECTION_LOST:
                         game.debugMsg("======= Another client has lost the connection.\n");
                         setConnectionDropped();
                         break;
-                    case (int)DefaultMessageIDTypes.ID_REMOTE_NEW_INCOMING_CONNECTION:
+                    case (int)RakNetID.ID_REMOTE_NEW_INCOMING_CONNECTION:
                         game.debugMsg("======= Another client has connected.\n");
                         break;
-                    case (int)DefaultMessageIDTypes.ID_CONNECTION_REQUEST_ACCEPTED:
+                    case (int)RakNetID.ID_CONNECTION_REQUEST_ACCEPTED:
                         game.debugMsg("======= Our connection request has been accepted.\n");
                         break;
-                    case (int)DefaultMessageIDTypes.ID_NEW_INCOMING_CONNECTION:
+                    case (int)RakNetID.ID_NEW_INCOMING_CONNECTION:
                         game.debugMsg("======= A connection is incoming.\n");
                         break;
-                    case (int)DefaultMessageIDTypes.ID_NO_FREE_INCOMING_CONNECTIONS:
+                    case (int)RakNetID.ID_NO_FREE_INCOMING_CONNECTIONS:
                         game.debugMsg("======= The server is full.\n");
 
                         break;
-                    case (int)DefaultMessageIDTypes.ID_DISCONNECTION_NOTIFICATION:
+                    case (int)RakNetID.ID_DISCONNECTION_NOTIFICATION:
                         if (isHost_)
                             game.debugMsg("======= A client has disconnected.\n");
                         else
@@ -260,7 +260,7 @@ namespace Beat_Hazard_XNA
                         if (game.gameMode != Enums.EgameMode.EgameMode_LobbyRoom)
                             setConnectionDropped();
                         break;
-                    case (int)DefaultMessageIDTypes.ID_CONNECTION_LOST:
+                    case (int)RakNetID.ID_CONNECTION_LOST:
                         setConnectionDropped();
                         if (isHost_)
                             game.debugMsg("======= A client lost the connection.\n");
@@ -368,7 +368,7 @@ namespace Beat_Hazard_XNA
                     case (int)Enums.EonlineMessage.EonlineMessage_FlockBossDead:
                         receiveFlockBossDead(packet);
                         break;
-                    case (int)Enums.EonlineMessage.EonlineMessage_FirePulsar:
+                    case (int)Enums.EonlineMessage.EonlineMessage_FirePulsars:
                         game.debugMsg("Message: *** Fire Pulsar\n");
 
                         receiveFirePulsars(packet);
@@ -1738,7 +1738,7 @@ namespace Beat_Hazard_XNA
              numShips16 = (Int16)numShips;
 
              BitStream writeBS = new BitStream();
-             writeBS.Write((byte)Enums.EonlineMessage.EonlineMessage_FirePulsar, sizeof(byte));
+             writeBS.Write((byte)Enums.EonlineMessage.EonlineMessage_FirePulsars, sizeof(byte));
        
              writeBS.Write(sidx, sizeof(Int16));
 

@@ -1,5 +1,5 @@
 using Microsoft.Xna.Framework;
-using Enums;
+using static Beat_Hazard_XNA.Enums;
 
 namespace Beat_Hazard_XNA
 {

@@ -27,7 +27,7 @@ namespace Beat_Hazard_XNA
         /// </summary>
         public CperkMgr()
         {
-            perkInfo = new SperkInfo[(int)Enums.Eperk.Eperk_Num];
+            perkInfo = new SperkInfo[(int)Enums.Eperk.Eperk_NumTypes];
 
             //// set default values for perkInfo 
 
@@ -458,14 +458,14 @@ namespace Beat_Hazard_XNA
         {
             // Slot 0 is the local or host player and slot 1 is the second player. Every method
             // assumes init ran first; before that, playerPerks is null.
-            playerPerks = new SplayerPerks[2, (int)Enums.Eperk.Eperk_Num];
+            playerPerks = new SplayerPerks[2, (int)Enums.Eperk.Eperk_NumTypes];
             game = gamePtr;
             reset();
         }
 
         public void reset()
         {
-            for (int i = 0; i < (int)Enums.Eperk.Eperk_Num; i++)
+            for (int i = 0; i < (int)Enums.Eperk.Eperk_NumTypes; i++)
             {
                 playerPerks[0, i] = new SplayerPerks();
                 playerPerks[0, i].unlocked = false;
@@ -775,7 +775,7 @@ namespace Beat_Hazard_XNA
 
             // All perks with more than one level must be at their top level. One-level perks are
             // skipped, because their state is bought or not bought rather than a level count.
-            for (i = 0; i < (int)Enums.Eperk.Eperk_Num; i++)
+            for (i = 0; i < (int)Enums.Eperk.Eperk_NumTypes; i++)
             {
                 if (perkInfo[i].numLevels > 1 && playerPerks[playerIdx, i].levelBought < (perkInfo[i].numLevels - 1))
                     maxOut = false;
@@ -973,7 +973,7 @@ namespace Beat_Hazard_XNA
             int i;
             int ret = 0;
 
-            for (i = 0; i < (int)Enums.Eperk.Eperk_Num; i++)
+            for (i = 0; i < (int)Enums.Eperk.Eperk_NumTypes; i++)
             {
                 if (playerPerks[playerIdx,i].enabled == true)
                     ret++;
@@ -1337,7 +1337,7 @@ namespace Beat_Hazard_XNA
         /// </summary>
         public void incNumUnlocks()
         {
-            for (int i = 0; i < (int)Enums.Eperk.Eperk_Num; i++)
+            for (int i = 0; i < (int)Enums.Eperk.Eperk_NumTypes; i++)
             {
                 if (isUnlocked(0, (Enums.Eperk)i) == false && canBeUnlocked(0, (Enums.Eperk)i))
                 {
@@ -1395,7 +1395,7 @@ namespace Beat_Hazard_XNA
         /// </summary>
         public void copyPerksToPlayer2()
         {
-            for (int level = 0; level < (int)Enums.Eperk.Eperk_Num; level++)
+            for (int level = 0; level < (int)Enums.Eperk.Eperk_NumTypes; level++)
             {
                 playerPerks[1, level].unlocked = playerPerks[0, level].unlocked;
                 playerPerks[1, level].enabled = playerPerks[0, level].enabled;
@@ -1416,7 +1416,7 @@ namespace Beat_Hazard_XNA
             int i;
             int slots = 0;
 
-            for (i = 0; i < (int)Enums.Eperk.Eperk_Num; i++)
+            for (i = 0; i < (int)Enums.Eperk.Eperk_NumTypes; i++)
             {
                 // isEnabled applies the mode overrides, so in relaxed or preset play the count can
                 // include perks the player never enabled, and the player's own flags for them can

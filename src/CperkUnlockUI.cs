@@ -138,7 +138,7 @@ namespace Beat_Hazard_XNA
                     else
                     {
                         gm = Enums.EgameMode.EgameMode_SelectMusic;
-                        if (game.playType != Enums.EplayType.EplayType_quick)
+                        if (game.playType != Enums.EplayType.EplayType_ChooseTrack)
                         {
                             gm = Enums.EgameMode.EgameMode_GameType;
                         }

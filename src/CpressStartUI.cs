@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Beat_Hazard_XNA;
-using Beat_Hazard_XNA.Source.Game.Enums;
+using static Beat_Hazard_XNA.Enums;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;

@@ -232,7 +232,7 @@ public class CrankUI
           }
           else
           {
-            if (game.playType == Enums.EplayType.EplayType_Story)
+            if (game.playType == Enums.EplayType.EplayType_ChooseTrack)
             {
               game.setGameMode(Enums.EgameMode.EgameMode_SelectMusic);
             }

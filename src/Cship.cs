@@ -2300,7 +2300,7 @@ namespace Beat_Hazard_XNA
 			}
 
 			game.vibeMgr[id].doKillRumble(1.5f);
-            if (game.gameMode != Enums.EgameMode.EgameMode_DemoMode)
+            if (game.gameMode != Enums.EgameMode.EgameMode_ESRB)
             {
                 game.audioMgr.playBigExplosion(pos);
             }
@@ -2365,7 +2365,7 @@ namespace Beat_Hazard_XNA
 			game.vibeMgr[0].doKillRumble(1.5f);
 			game.vibeMgr[1].doKillRumble(1.5f);
 
-            if (game.gameMode != Enums.EgameMode.EgameMode_DemoMode)
+            if (game.gameMode != Enums.EgameMode.EgameMode_ESRB)
             {
                 game.audioMgr.playBigExplosion(bombpos);
             }
@@ -4007,7 +4007,7 @@ namespace Beat_Hazard_XNA
 		
 				float maxDif = -2;
 				float con = 10;
-				if ((byte)game.gameMgr.gameDifficulty == (byte)Enums.EgameDifficulty.EgameDifficulty_Easy)
+				if ((byte)game.gameMgr.gameDifficulty == (byte)Enums.Edifficulty.Edifficulty_Easy)
 				{
 					con = 4;
 				}

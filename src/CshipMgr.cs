@@ -1096,7 +1096,7 @@ namespace Beat_Hazard_XNA
                         // The slot index i is sent so the client fills the same slot. aimAtPlayer1
                         // is read back from the ship because createShip may have settled it.
                         game.onlineMgr.createShip(i, type, humanControl, x, y, patId, shipRot, tmpShip.aimAtPlayer1);
-                        if (type == Enums.EshipType.EshipType_Asteroid || type == Enums.EshipType.EshipType_AsteroidM || type == Enums.EshipType.EshipType_AsteroidS || type == Enums.EshipType.EshipType_MagAsteroidB || type == Enums.EshipType.EshipType_MagAsteroidM || type == Enums.EshipType.EshipType_MagAsteroidS)
+                        if (type == Enums.EshipType.EshipType_AsteroidB || type == Enums.EshipType.EshipType_AsteroidM || type == Enums.EshipType.EshipType_AsteroidS || type == Enums.EshipType.EshipType_MagAsteroidB || type == Enums.EshipType.EshipType_MagAsteroidM || type == Enums.EshipType.EshipType_MagAsteroidS)
                         {
                             // The asteroid types also send their velocity just after creation, so
                             // the client's copy moves the same way as the host's.

@@ -136,7 +136,7 @@ namespace Beat_Hazard_XNA
                 }
             }
         }
-        public int doStampInEffect(string txt, hgeSprite sprite, Vector2 pos, Color col, float rot, float finalScale, float startDelay, bool center, bool drawBorder)
+        public int doStampInEffect(string txt, hgeSprite sprite, Vector2 pos, Color col, float rot = 0, float finalScale = 1, float startDelay = 0.2f, bool center = true, bool drawBorder = true)
         {
             int i;
             Vector2 vector;

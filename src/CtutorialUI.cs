@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Beat_Hazard_XNA;
-using Beat_Hazard_XNA.Enums;
+using static Beat_Hazard_XNA.Enums;
 
 namespace Beat_Hazard_XNA
 {

@@ -93,7 +93,7 @@ namespace Beat_Hazard_XNA
 					game.lobbyRoomUI.openFromRanking = true;
 					game.setGameMode( Enums.EgameMode.EgameMode_LobbyRoom);
 				}
-				else if( game.playType == Enums.EgameType.EgameType_JustMusic)
+				else if( game.playType == Enums.EplayType.EplayType_ChooseTrack)
 					game.setGameMode( Enums.EgameMode.EgameMode_SelectMusic);
 				else
 					game.setGameMode( Enums.EgameMode.EgameMode_GameType);

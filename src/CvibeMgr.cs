@@ -70,7 +70,7 @@ namespace Beat_Hazard_XNA {
         }
 
         public void doKillRumble(float time) {
-            if (game.gameMode.Equals(Enums.EgameMode.EgameMode_Menu)
+            if (game.gameMode.Equals(Enums.EgameMode.EgameMode_MainMenu)
                 || game.gameMode.Equals(Enums.EgameMode.EgameMode_MivaVex)
                 || game.gameMode.Equals(Enums.EgameMode.EgameMode_Lang)) {
                 return;
@@ -82,7 +82,7 @@ namespace Beat_Hazard_XNA {
         }
 
         public void doMenuRumble() {
-            if (game.gameMode.Equals(Enums.EgameMode.EgameMode_Menu)
+            if (game.gameMode.Equals(Enums.EgameMode.EgameMode_MainMenu)
                 || game.gameMode.Equals(Enums.EgameMode.EgameMode_MivaVex)
                 || game.gameMode.Equals(Enums.EgameMode.EgameMode_Lang)) {
                 return;
@@ -91,7 +91,7 @@ namespace Beat_Hazard_XNA {
         }
 
         public void doWarnRumble() {
-            if (game.gameMode.Equals(Enums.EgameMode.EgameMode_Menu)
+            if (game.gameMode.Equals(Enums.EgameMode.EgameMode_MainMenu)
                 || game.gameMode.Equals(Enums.EgameMode.EgameMode_MivaVex)
                 || game.gameMode.Equals(Enums.EgameMode.EgameMode_Lang)) {
                 return;

@@ -992,5 +992,21 @@ namespace Beat_Hazard_XNA
             Xbox,
             PC
         };
+        /// <summary>
+        /// Indexes 0..2 of Game1.usedPowerUp; the save format depends on these values.
+        /// </summary>
+        public enum ESlowMo : int
+        {
+            ESlowMo_SlowMo = 0,
+            ESlowMo_Shield = 1,
+            ESlowMo_Squat = 2,
+        };
+        /// <summary>
+        /// Index 0 of Game1.goldShip and shipDrift, the only game type the save stores.
+        /// </summary>
+        public enum EgameType : int
+        {
+            EgameType_Classic = 0,
+        };
     }
 }

@@ -1961,8 +1961,9 @@ namespace Beat_Hazard_XNA
         /// true when the sprite is skipped: it is narrower than 1 pixel after scaling, or its alpha
         /// is below 5. Returns false when it is drawn.
         /// </summary>
-        public bool spriteDraw(hgeSprite sprite, Vector2 pos, Color col, float rot, float scale, bool blur, Enums.Esprite esprite)
+        public bool spriteDraw(hgeSprite sprite, Vector2 pos, Color col, float rot, float scale, bool flip = false, Enums.Esprite esprite = default)
         {
+            bool blur = flip;
             Vector2 screenPos;
             Color scolBig;
             Color scol;
@@ -2053,7 +2054,7 @@ namespace Beat_Hazard_XNA
         /// set, the scale is cut by 0.01 per pass until the text ends before the right edge, inside
         /// the safe margin, or the scale drops below 0.01.
         /// </summary>
-        public void drawString(string txt, Vector2 pos, float rot, Color col, float scale, bool centered, bool centeredY, bool dropShadow, bool checkOverflow, bool rightJustify = false)
+        public void drawString(string txt, Vector2 pos, float rot, Color col, float scale, bool centered = true, bool centeredY = true, bool dropShadow = true, bool checkOverflow = false, bool rightJustify = false)
         {
             bool shrinking = true;
 

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using Beat_Hazard_Shared;
 
 namespace Beat_Hazard_XNA
 {

@@ -87,10 +87,10 @@ namespace Beat_Hazard_XNA
         {
             // Array indices equal the EAcType values, so enum order must match the order in which
             // init and LoadContent fill entries.
-            info = new AcInfo[(int)Enums.EAcType.EAcType_MaxTypes];
+            info = new AcInfo[(int)Enums.EAcType.EAcType_numTypes];
 
 
-            for (int i = 0; i < (int)Enums.EAcType.EAcType_MaxTypes; i++)
+            for (int i = 0; i < (int)Enums.EAcType.EAcType_numTypes; i++)
             {
                 info[i] = new AcInfo();
                 info[i].achieved = false;
@@ -102,7 +102,7 @@ namespace Beat_Hazard_XNA
 
         /// <summary>
         /// Loads 42 sprite pairs named "ach01".."ach42", plus "ach01x".."ach42x" for the locked
-        /// look. Index i uses number i + 1, zero-padded below 10, so EAcType_MaxTypes must be at
+        /// look. Index i uses number i + 1, zero-padded below 10, so EAcType_numTypes must be at
         /// least 42.
         /// </summary>
         public bool LoadContent()
@@ -634,7 +634,7 @@ namespace Beat_Hazard_XNA
             int i;
             int idx = 0;
 
-            for (i = 0; i < (int)Enums.EAcType.EAcType_MaxTypes; i++)
+            for (i = 0; i < (int)Enums.EAcType.EAcType_numTypes; i++)
             {
                 if (info[i].achieved)
                     idx++;

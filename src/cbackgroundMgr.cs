@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Beat_Hazard_Shared;
 
 namespace Beat_Hazard_XNA
 {

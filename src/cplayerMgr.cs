@@ -50,7 +50,7 @@ namespace Beat_Hazard_XNA
         /// This either merges into an existing entry or adds a new one. Songs with an empty title
         /// or a duration under 30 seconds are ignored. justAdd skips the lookup and always appends.
         /// </summary>
-        public void addSaveSong(int idx, Enums.SongSource songSource, string title, string album, string artist, string duration, float fduration, int score, float percentComplete, Enums.Edifficulty difficulty, bool justAdd)
+        public void addSaveSong(int idx, Enums.SongSource songSource, string title, string album, string artist, string duration, float fduration, int score = 0, float percentComplete = 0, Enums.Edifficulty difficulty = Enums.Edifficulty.Edifficulty_Easy, bool justAdd = false)
         {
             int songIdx = -1;
             bool hasScore = true;

@@ -253,6 +253,14 @@ namespace RakNet
 			return s_inst;
 		}
 
+		/// <summary>
+		/// The pair of GetInstance: shuts the peer's session down.
+		/// </summary>
+		public static void DestroyInstance(RakPeerInterface peer)
+		{
+			XNANetworking.LeaveSession();
+		}
+
 		public void Startup(int numPlayers, SocketDescriptor sd, int i)
 		{
 			XNANetworking.Init();
