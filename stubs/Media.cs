@@ -2,6 +2,8 @@
 // data), which MonoGame DesktopGL does not have in a working form. Types and members only for now.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Microsoft.Xna.Framework.Content;
 
 namespace Microsoft.Xna.Framework.Media
 {
@@ -21,10 +23,34 @@ namespace Microsoft.Xna.Framework.Media
 
     public class Song
     {
+        /// <summary>The Ogg Vorbis file behind the song.</summary>
+        public string FilePath { get; set; }
         public string Name { get; set; }
         public TimeSpan Duration { get; set; }
         public Album Album { get; set; }
         public Artist Artist { get; set; }
+    }
+
+    /// <summary>
+    /// Reads a built-in song's .xnb: the name of its .ogg file (beside the .xnb) and its length in
+    /// milliseconds.
+    /// </summary>
+    public class SongReader : ContentTypeReader<Song>
+    {
+        protected override Song Read(ContentReader input, Song existingInstance)
+        {
+            string file = input.ReadString();
+            int milliseconds = input.ReadInt32();
+            string folder = Path.GetDirectoryName(Path.Combine(input.ContentManager.RootDirectory, input.AssetName.Replace('\\', '/')));
+            return new Song
+            {
+                FilePath = Path.Combine(AppContext.BaseDirectory, folder, file),
+                Name = Path.GetFileName(input.AssetName.Replace('\\', '/')),
+                Duration = TimeSpan.FromMilliseconds(milliseconds),
+                Album = new Album(),
+                Artist = new Artist(),
+            };
+        }
     }
 
     public class MediaSource
