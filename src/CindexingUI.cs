@@ -101,22 +101,20 @@ namespace Beat_Hazard_XNA
 			
 			if( scanMusic )
 			{
-				// readSongs() blocks this thread until done, so the please-wait animation must run
-				// on its own thread.
+				// Only this thread may draw (OpenGL), so readSongs() runs on its own thread while
+				// the please-wait animation runs here.
 				game.music.stopSong();
 				
-				// start pleasewait in a seperate thread
+				// start the scan in a seperate thread
 				game.keepWaiting = true;
 				game.threadAlive = true;
 				game.keepWaitingCount = 5;
-				System.Threading.Thread thr = new System.Threading.Thread(new System.Threading.ThreadStart(game.doWaiting));
-				thr.Start();
-				
-				game.song.readSongs();
-				
 				// Clearing keepWaiting asks doWaiting to finish; the busy loop below then spins
 				// until it clears threadAlive, so doWaiting must always clear it or this hangs.
-				game.keepWaiting = false;
+				System.Threading.Thread thr = new System.Threading.Thread(() => { game.song.readSongs(); game.keepWaiting = false; });
+				thr.Start();
+				
+				game.doWaiting();
 				
 				// wait until thread is finished
 				while(game.threadAlive)
