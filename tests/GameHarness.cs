@@ -1,8 +1,10 @@
+extern alias MonoGame;
 using System;
 using System.IO;
 using Beat_Hazard_XNA;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input;
+using GamePad = Microsoft.Xna.Framework.Input.GamePad;
+using MonoGame::Microsoft.Xna.Framework;
+using MonoGame::Microsoft.Xna.Framework.Input;
 
 namespace Game.Tests
 {
