@@ -24,7 +24,8 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// <summary>Live messaging stand-in: sends nothing.</summary>
         public static void ShowComposeMessage(PlayerIndex player, string text, IEnumerable<Gamer> recipients) { }
 
-        public static void ShowGameInvite(PlayerIndex player, IEnumerable<Gamer> recipients) { }
+        /// <summary>Offers the session this copy hosts to the other copies on this machine.</summary>
+        public static void ShowGameInvite(PlayerIndex player, IEnumerable<Gamer> recipients) { Microsoft.Xna.Framework.Net.NetworkSession.OfferInvites(); }
     }
 
     public class GuideAlreadyVisibleException : Exception { }
