@@ -323,8 +323,7 @@ namespace Beat_Hazard_XNA
         #region Get Room List
         public void startGetRoomList()
         {
-            // roomDataReady is never reset to false here, so after the first search,
-            // getSearchNumRooms() may report sessions while a newer search is still running.
+            roomDataReady = false;
             System.Threading.Thread thread = new System.Threading.Thread(delegate()
             {
                 XNANetworking.FindSessions();
@@ -488,6 +487,7 @@ namespace Beat_Hazard_XNA
             game.onlineMgr.closeDown();
 
             clearAllRoomFlags();
+            roomJoined = false;
 
             inviteJoiningRoom = true;
             login();
