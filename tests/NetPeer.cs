@@ -1,9 +1,10 @@
+extern alias MonoGame;
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Beat_Hazard_XNA;
-using Microsoft.Xna.Framework;
+using MonoGame::Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using RakNet;
 
