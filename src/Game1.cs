@@ -405,6 +405,8 @@ namespace Beat_Hazard_XNA
             graphics.PreferredBackBufferWidth = 1280;
             graphics.PreferredBackBufferHeight = 720;
             graphics.PreferMultiSampling = true;
+            // MonoGame asks for 32 samples, more than many GL drivers offer; 4 is widely available.
+            graphics.PreparingDeviceSettings += (s, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
             playerIndex[0] = PlayerIndex.One;
             Content.RootDirectory = "Content";
             sinTable = new float[sinTableNum];

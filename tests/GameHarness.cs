@@ -10,7 +10,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// Starts the game as XNA_Main.Main does, but steps it a frame at a time instead of its
-    /// blocking Run loop, and presses pad buttons through the gamepad stand-in.
+    /// blocking Run loop, and presses pad buttons through the gamepad stand-in. A started game is
+    /// never disposed: MonoGame shuts its sound down with a disposed game, for good.
     /// </summary>
     public static class GameHarness
     {
