@@ -28,6 +28,8 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_MUSIC_DIR", musicDir ?? Path.Combine(saveDir, "no-music"));
             Release(PlayerIndex.One);
             Release(PlayerIndex.Two);
+            // The player is shared by every game in the process; an earlier test's may still play.
+            Microsoft.Xna.Framework.Media.MediaPlayer.Stop();
             Game1 game = new Game1();
             game.hasM4ADLC = true;
             game.ultra = true;

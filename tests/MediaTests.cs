@@ -22,6 +22,8 @@ public class MediaTests
     /// </summary>
     static Game1 StartAndIndex(out string dir)
     {
+        // Other tests' games may have left the one shared player playing.
+        MediaPlayer.Stop();
         if (game == null)
         {
             game = new Game1();
