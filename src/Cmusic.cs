@@ -410,6 +410,7 @@ namespace Beat_Hazard_XNA {
         }
         //Start playing current song
         public void playSong() {
+            this.currentSong = this.currentPlayedSong; // the song set, not a random one played since
             this.stopSong();
             this.playingRandom = false;
             this.playFile(this.currentSong);
