@@ -266,14 +266,13 @@ namespace Beat_Hazard_XNA
             // read the pad.
             if (usingMouse == false || game.gameMode == Enums.EgameMode.EgameMode_MivaVex || game.gameMode == Enums.EgameMode.EgameMode_Lang)
             {
-                // XNA stick Y is positive when pushed up, so a negative Y sets controlUp and a
-                // positive Y sets controlDown. The D-pad checks below are swapped the same way so
-                // both sources agree.
-                if (gamePadState1.ThumbSticks.Left.Y < -fDEADZONE)
+                // XNA stick Y is positive when pushed up, so a positive Y sets controlUp and a
+                // negative Y sets controlDown, as the D-pad checks below do.
+                if (gamePadState1.ThumbSticks.Left.Y > fDEADZONE)
                 {
                     controlUp = true;
                 }
-                if (gamePadState1.ThumbSticks.Left.Y > fDEADZONE)
+                if (gamePadState1.ThumbSticks.Left.Y < -fDEADZONE)
                 {
                     controlDown = true;
                 }
@@ -287,11 +286,11 @@ namespace Beat_Hazard_XNA
                     controlRight = true;
                 }
 
-                if (gamePadState1.DPad.Down == ButtonState.Pressed)
+                if (gamePadState1.DPad.Up == ButtonState.Pressed)
                 {
                     controlUp = true;
                 }
-                if (gamePadState1.DPad.Up == ButtonState.Pressed)
+                if (gamePadState1.DPad.Down == ButtonState.Pressed)
                 {
                     controlDown = true;
                 }
