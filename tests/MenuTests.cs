@@ -15,19 +15,21 @@ namespace Game.Tests
 {
     /// <summary>
     /// The main menu's other jobs, driven with pad presses through the stand-in on one shared game
-    /// (Xbox and PC libraries each a copy of tests/Data/Music) that each test takes from and leaves
-    /// at the main menu.
+    /// (the Xbox library a copy of tests/Data/Music, the PC library one other song) that each test
+    /// takes from and leaves at the main menu.
     /// </summary>
     public class MenuTests : IDisposable
     {
         static Game1 game;
         static string saveDir;
+        static DateTime saved;
         static readonly string xboxDir = MusicCopy(), pcDir = PcLibrary();
 
         public void Dispose()
         {
             Guide.SimulateTrialMode = true;
             GameHarness.Release(PlayerIndex.One);
+            Environment.SetEnvironmentVariable("GAME_PC_MUSIC_DIR", null);
         }
 
         static T Field<T>(object o, string name)
@@ -70,11 +72,11 @@ namespace Game.Tests
             {
                 saveDir = GameHarness.NewSaveDir();
                 game = StartToPcPrompt(saveDir);
+                saved = Saved();
                 // Yes: a quick scan of the PC library, a save, the main menu.
                 Stick(game, 0, -1);
                 GameHarness.Press(game, Buttons.A);
                 Settle(game, M.EgameMode_MainMenu);
-                Assert.Equal(1, game.playerMgr.getNumSourceSongSaves(Enums.SongSource.PC));
             }
             if (game.gameMode != M.EgameMode_MainMenu || game.demoVersion == full)
                 game.setGameMode(M.EgameMode_MainMenu);
@@ -135,6 +137,16 @@ namespace Game.Tests
             GameHarness.Frames(game, 35);
             GameHarness.Press(game, Buttons.B);
             Settle(game, M.EgameMode_MainMenu);
+        }
+
+        [Fact]
+        public void PcPromptAfterTheFirstRunsScanQuickScansThePcLibraryAndSavesOnYes()
+        {
+            MainMenu(false);
+            CsongSave pc = Enumerable.Range(0, 100).Select(game.playerMgr.getSongSave).First(s => s.songSource == Enums.SongSource.PC);
+            Assert.Equal("pc tune", pc.title);
+            Assert.Equal("PC Album", pc.album);
+            Assert.True(Saved() > saved);
         }
 
         static void Open(int val, M mode, bool full)
