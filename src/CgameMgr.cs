@@ -541,6 +541,7 @@ namespace Beat_Hazard_XNA
                 // the intro sync is sent.
                 if (game.music.getSongFloatLeftInSecs(true) < threshold)
                 {
+                    game.statsMgr.incTracksCleared();
                     if (game.online)
                     {
                         survivalSongIdx = game.lobbyRoomUI.getNextSongIndex();
@@ -567,7 +568,6 @@ namespace Beat_Hazard_XNA
                     }
                     game.music.playSong();
                     game.music.setMusicVolume(game.masterVolume * (0.3f + game.multiplierMgr.getMaxVolPickups() * 0.14f));
-                    game.statsMgr.incTracksCleared();
                     game.colourMgr.reset(false, false);
                     game.backgroundMgr.reset();
                     if (game.online)

@@ -449,7 +449,7 @@ namespace Beat_Hazard_XNA
                     if (dice < game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(0), Enums.Eperk.Eperk_MoreMultipliers) ||
                         dice < game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(1), Enums.Eperk.Eperk_MoreMultipliers))
                     {
-                        addPickUp(pos, Enums.EpickupType.EpickupType_multiplier, true);
+                        addPickUp(pos, Enums.EpickupType.EpickupType_multiplier, true, true);
                     }
                 }
             }
