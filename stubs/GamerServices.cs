@@ -87,5 +87,8 @@ namespace Microsoft.Xna.Framework.GamerServices
     public class GamerServicesComponent : GameComponent
     {
         public GamerServicesComponent(Game game) : base(game) { }
+
+        /// <summary>Pumped every frame: an invite from another copy is accepted here.</summary>
+        public override void Update(GameTime gameTime) { Microsoft.Xna.Framework.Net.NetworkSession.RaiseInviteAccepted(); }
     }
 }

@@ -5,7 +5,8 @@
 // port of that range for its host's gamertag and a free public slot; Join connects there, and the
 // one TCP stream carries all data reliably and in order, queued until read. Invites go as a UDP
 // datagram to every other copy's mailbox port in the same range (opened once the game listens for
-// InviteAccepted). Gamertags are the gamer-services stand-in's.
+// InviteAccepted), and the game hears of one in its gamer-services update, as the handler sets the
+// lobby's flags. Gamertags are the gamer-services stand-in's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,6 +103,7 @@ namespace Microsoft.Xna.Framework.Net
         static UdpClient mailbox;
         static NetworkSession hosted;
         static int invitePort;
+        static bool inviteWaiting;
 
         readonly LocalNetworkGamer local;
         readonly bool publicSlot;
@@ -110,7 +112,7 @@ namespace Microsoft.Xna.Framework.Net
         TcpClient peer;
         NetworkGamer peerGamer;
 
-        /// <summary>Raised on the mailbox thread when another copy offers its session.</summary>
+        /// <summary>Raised in GamerServicesComponent.Update, on the game's thread, once another copy offers its session.</summary>
         public static event EventHandler<InviteAcceptedEventArgs> InviteAccepted
         {
             add { lock (statics) inviteAccepted += value; OpenMailbox(); }
@@ -362,16 +364,26 @@ namespace Microsoft.Xna.Framework.Net
                     byte[] message = box.Receive(ref from);
                     if (message.Length != 4)
                         continue;
-                    EventHandler<InviteAcceptedEventArgs> handler;
                     lock (statics)
                     {
                         invitePort = BitConverter.ToInt32(message, 0);
-                        handler = inviteAccepted;
+                        inviteWaiting = true;
                     }
-                    if (handler != null)
-                        handler(null, new InviteAcceptedEventArgs());
                 }
             });
+        }
+
+        /// <summary>Raises InviteAccepted for an invite that came since, on the thread that pumps the gamer services.</summary>
+        internal static void RaiseInviteAccepted()
+        {
+            EventHandler<InviteAcceptedEventArgs> handler;
+            lock (statics)
+            {
+                handler = inviteWaiting ? inviteAccepted : null;
+                inviteWaiting = false;
+            }
+            if (handler != null)
+                handler(null, new InviteAcceptedEventArgs());
         }
 
         static void Start(ThreadStart body)

@@ -13,7 +13,7 @@ namespace Game.Tests
     /// <summary>
     /// The other copy for the online tests: the wrapper in src/RakNet is static per process, so a
     /// second peer runs as this assembly started again ("peer host TAG public|private" or
-    /// "peer join HOSTTAG", gamertag from GAME_GAMERTAG). It greets the other side with the
+    /// "peer join HOSTTAG", gamertag from GAME_GAMERTAG; "peer game ..." is OnlineGameTests' copy B). It greets the other side with the
     /// gamertag it sees, echoes every packet back, and ends when the other side leaves.
     /// </summary>
     public static class NetPeer
@@ -21,6 +21,7 @@ namespace Game.Tests
         public static int Main(string[] args)
         {
             if (args.Length < 3 || args[0] != "peer") return 2;
+            if (args[1] == "game") return OnlineGameTests.Peer(args);
             XNANetworking.Init();
             Stopwatch clock = Stopwatch.StartNew();
             if (args[1] == "host")
@@ -84,7 +85,7 @@ namespace Game.Tests
         public static Process Start(string tag, params string[] args)
         {
             string dll = typeof(NetPeer).Assembly.Location;
-            ProcessStartInfo info = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet") { UseShellExecute = false };
+            ProcessStartInfo info = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet") { UseShellExecute = false, RedirectStandardOutput = true };
             info.ArgumentList.Add(dll);
             info.ArgumentList.Add("peer");
             foreach (string a in args) info.ArgumentList.Add(a);

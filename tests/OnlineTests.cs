@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Beat_Hazard_XNA;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Net;
 using RakNet;
 using Xunit;
@@ -119,7 +120,8 @@ namespace Game.Tests
             try
             {
                 peer = NetPeer.Start(other, "host", other, "private");
-                Assert.True(invited.Wait(10000), "no invite came");
+                GamerServicesComponent services = new GamerServicesComponent(null); // the game pumps it every frame
+                Assert.True(WaitFor(() => { services.Update(null); return invited.IsSet; }), "no invite came");
                 Assert.Equal(-1, NetPeer.FindSession(other, 300)); // private: not listed
 
                 Assert.True(XNANetworking.JoinInvite());
