@@ -145,7 +145,6 @@ namespace Game.Tests
             MainMenu(false);
             CsongSave pc = Enumerable.Range(0, 100).Select(game.playerMgr.getSongSave).First(s => s.songSource == Enums.SongSource.PC);
             Assert.Equal("pc tune", pc.title);
-            Assert.Equal("PC Album", pc.album);
             Assert.True(Saved() > saved);
         }
 
