@@ -23,10 +23,10 @@ namespace Game.Tests
             Settings = Enums.EgameMode.EgameMode_GameSettings, Playing = Enums.EgameMode.EgameMode_Playing, Rank = Enums.EgameMode.EgameMode_Rank,
             PerkUnlock = Enums.EgameMode.EgameMode_PerkUnlock, SelectMusic = Enums.EgameMode.EgameMode_SelectMusic;
 
-        /// <summary>Left stick pushed for one frame: one step in a menu (y 1 is down).</summary>
+        /// <summary>Left stick pushed for one frame: one step in a menu (y 1 is down; a pad's Y is up).</summary>
         static void Move(Game1 game, float x, float y)
         {
-            GameHarness.Hold(PlayerIndex.One, 0, new Vector2(x, y));
+            GameHarness.Hold(PlayerIndex.One, 0, new Vector2(x, -y));
             GameHarness.Frames(game, 1);
             GameHarness.Release(PlayerIndex.One);
             GameHarness.Frames(game, 3);
