@@ -6,6 +6,7 @@ using System.IO;
 using System.Reflection;
 using Beat_Hazard_XNA;
 using Microsoft.Xna.Framework.GamerServices;
+using RakNet;
 using MonoGame::Microsoft.Xna.Framework;
 using MonoGame::Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -34,6 +35,7 @@ namespace Game.Tests
         public void Dispose()
         {
             Guide.SimulateTrialMode = true;
+            XNANetworking.LeaveSession();
             if (peer != null && !peer.HasExited) peer.Kill(true);
         }
 
