@@ -67,6 +67,7 @@ namespace Game.Tests
             GameHarness.Press(game, Buttons.A);
             To(game, Playing);
             GameHarness.Frames(game, 60);
+            GameHarness.StepUntil(game, () => !game.isEitherPlayersDying());
             game.gameMgr.incScore(0, score);
             game.gameMgr.setCurrNumLives(0, 0);
             game.shipMgr.ship[0].killShip(-1, false);
@@ -209,7 +210,7 @@ namespace Game.Tests
                 GameHarness.Frames(game, 15);
                 Assert.Equal(Enums.EgameMode.EgameMode_Error, Leave(game));
                 Assert.Equal(0, game.perkMgr.getNumUnlocks());
-                Assert.True(Enumerable.Range(0, 23).Any(p => game.perkMgr.isUnlocked(0, (Enums.Eperk)p)));
+                Assert.Contains(Enumerable.Range(0, 23), p => game.perkMgr.isUnlocked(0, (Enums.Eperk)p));
                 GameHarness.Frames(game, 65);
                 Assert.Equal(GameType, Leave(game));
                 GameHarness.Frames(game, 15);
