@@ -408,8 +408,9 @@ namespace Beat_Hazard_XNA {
                 this.currTitleFast = this.currTag.title + " " + game.strings.MusicBy + " " + this.currTag.artist;
             }
         }
-        //Start playing current song
+        //Start playing current song (the one setCurrSong chose; a random song may have replaced currentSong since)
         public void playSong() {
+            this.currentSong = this.currentPlayedSong;
             this.stopSong();
             this.playingRandom = false;
             this.playFile(this.currentSong);
