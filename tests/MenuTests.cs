@@ -443,7 +443,9 @@ namespace Game.Tests
                 foreach (string l in links)
                     Directory.Delete(l, true);
             }
-            GameHarness.Frames(game, 20);
+            // A quick scan drops the places of the copies from the PC song's record.
+            Pick(Field<CUIMenu>(game.indexingUI, "menu"), 1);
+            GameHarness.Press(game, Buttons.A);
             GameHarness.Press(game, Buttons.B);
             Settle(game, M.EgameMode_MainMenu);
         }
