@@ -249,13 +249,14 @@ namespace Beat_Hazard_XNA
                         // truncated to whole pixels.
                         y += (int)(fHeight * fScale * fSpacing);
                         x2 = x;
+                        string nextLine = aString.Substring(i2 + 1).Split('\n')[0];
                         if (align == HGETEXT_RIGHT)
                         {
-                            x2 -= GetStringWidth(aString + 1, false);
+                            x2 -= GetStringWidth(nextLine, false);
                         }
                         if (align == HGETEXT_CENTER)
                         {
-                            x2 -= (int)(GetStringWidth(aString + 1, false) / 2f);
+                            x2 -= (int)(GetStringWidth(nextLine, false) / 2f);
                         }
                     }
                     else
