@@ -212,7 +212,7 @@ namespace Beat_Hazard_XNA
             }
 
             // check for new percent complete
-            if (gotPercentComplete == false && (game.music.getCurrSongPercentComplete() + 1) < game.music.getSongFloatLeft())
+            if (gotPercentComplete == false && game.music.getCurrSongPercentComplete() < game.music.getSongFloatLeft())
             {
                 string strng;
                 Microsoft.Xna.Framework.Vector2 pos = new Microsoft.Xna.Framework.Vector2();
