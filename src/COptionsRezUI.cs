@@ -93,7 +93,7 @@ namespace Beat_Hazard_XNA
             myHeight = 720;
 
 
-            int i = 0;
+            int i = 1;
 
             menu.addItem(0, game.strings.RezFullscreen, "", null, true, Game1.Color_Body, null);
 
