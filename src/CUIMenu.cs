@@ -63,7 +63,7 @@ namespace Beat_Hazard_XNA
             {
                 selectIdx = 0;
             }
-            if (selectIdx != -1)
+            if (selectIdx != -1 && selectIdx < item.Count())
             {
                 return item[selectIdx];
             }

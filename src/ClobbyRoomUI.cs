@@ -658,7 +658,6 @@ namespace Beat_Hazard_XNA
                 trackMenu.addItem(-1,game.strings.WaitingForPlayer, "", null, false, Color.White);
 
                 iconMenu.clearMenuItems(); 
-                iconMenu.setSelectIdx(-1); // nothing picked yet: a peer that joined during the transition is seen before the menu runs
 
                 game.lobbyMgr.clearConnectFlags();
                 hostWaitingForClientToConnect = false;
