@@ -211,7 +211,7 @@ namespace Beat_Hazard_XNA
                 float ff, m, n, k;
 
                 // For example, H = 150 gives 2.5, ii = 2 and ff = 0.5.
-                ii = (int)(H - 0.5f);
+                ii = (int)H;
                 ff = H - ii;
                 m = tmpV * (1 - tmpS);
                 n = tmpV * (1 - tmpS * ff);
