@@ -252,7 +252,7 @@ namespace Beat_Hazard_XNA
 			game.spriteDraw(null, pos, col, (float)System.Math.PI / 2f, s, flip: false, Enums.Esprite.Esprite_Line);
 			game.spriteDraw(null, pos, col, (float)System.Math.PI / 4f, s, flip: false, Enums.Esprite.Esprite_Line);
 			game.spriteDraw(null, pos, col, (float)(0.0 - System.Math.PI / 4.0), s, flip: false, Enums.Esprite.Esprite_Line);
-			col.A *= 127;
+			col.A = (byte)(col.A * 127 / 255);
 			game.spriteDraw(null, pos, col, 0f, s * 0.7f, flip: false, Enums.Esprite.Esprite_glow);
 		}
 
@@ -265,7 +265,7 @@ namespace Beat_Hazard_XNA
 			col = game.music.getSamplePowerColor(soundIdx, 1, append: false);
 			col.A = (byte)System.Math.Min(timer * 255f, 255f);
 			s = game.music.getFreqPower(50) + 0.5f;
-			col.A *= 178;
+			col.A = (byte)(col.A * 178 / 255);
 			game.spriteDraw(null, pos, col, 0f, timer * 10f * s, flip: false, Enums.Esprite.Esprite_Line);
 		}
 
@@ -278,7 +278,7 @@ namespace Beat_Hazard_XNA
 			s = game.music.getFreqPower(50) + 0.5f;
 			game.spriteDraw(null, pos, col, timer * 2f, timer * 10f * s, flip: false, Enums.Esprite.Esprite_Line);
 			game.spriteDraw(null, pos, col, timer * 2f + (float)System.Math.PI / 2f, timer * 10f * s, flip: false, Enums.Esprite.Esprite_Line);
-			col.A *= 25;
+			col.A = (byte)(col.A * 25 / 255);
 			game.spriteDraw(null, pos, col, 0f, timer * 2f * s, flip: false, Enums.Esprite.Esprite_glow);
 		}
 
