@@ -1795,7 +1795,7 @@ namespace Beat_Hazard_XNA
                     si.timer -= game.frameTimeX;
                     if (si.timer < 0.0f)
                     {
-                        Spattern sPat = pat[type];
+                        Spattern sPat = pat[type].Clone();
                         Spattern sPat2 = new Spattern();
 
                         if (si.mirror)
