@@ -375,6 +375,10 @@ namespace Beat_Hazard_XNA
                     game.head2head = false;
                     game.bossRush = false;
                     game.survivalMode = false;
+                    if (noDiff)
+                    {
+                        diffMenu.setSelectIdx(defaultDifficultySetting);
+                    }
                     noDiff = false;
                 }
                 else if (coopMenu.getSelectIdx() == 1)
@@ -382,6 +386,10 @@ namespace Beat_Hazard_XNA
                     game.head2head = true;
                     game.bossRush = false;
                     game.survivalMode = false;
+                    if (noDiff)
+                    {
+                        diffMenu.setSelectIdx(defaultDifficultySetting);
+                    }
                     noDiff = false;
                 }
                 else if (coopMenu.getSelectIdx() == 2)
@@ -390,6 +398,7 @@ namespace Beat_Hazard_XNA
                     game.bossRush = true;
                     game.survivalMode = false;
                     noDiff = true;
+                    diffMenu.setSelectIdx(2);
                 }
                 else if (coopMenu.getSelectIdx() == 3)
                 {
@@ -397,6 +406,7 @@ namespace Beat_Hazard_XNA
                     game.bossRush = false;
                     game.survivalMode = true;
                     noDiff = true;
+                    diffMenu.setSelectIdx(2);
                 }
                 maxMode = 4;
 
