@@ -733,6 +733,7 @@ game.onlineMgr.sendBackInLobby();
         if(resetRoom)
         {
             resetRoom = false; 
+            clientIsConnected = false; 
 
 
 game.debugMsg("======= ClobbyRoomUI: Bugging out due to lost connection"); 
