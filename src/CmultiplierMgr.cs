@@ -949,6 +949,7 @@ namespace Beat_Hazard_XNA
                     break;
             }
             pickup2.timer = 0.0f;
+            pickup2.inUse = false;
         }
 
         public void shipKilled(Vector2 pos, Enums.EshipType shipType, bool overrideAmmount = false)
@@ -1274,8 +1275,8 @@ namespace Beat_Hazard_XNA
                         pickup2.pos.Y += pickup2.vel.Y;
                         pickup2.age += game.frameTimeX;
                         pickup2.timer -= game.frameTimeX;
-                        // A pickup ends when its 7.5-second timer goes below zero. grabPickup sets
-                        // the timer to 0, so the next aging pass frees the slot.
+                        // A pickup ends when its 7.5-second timer goes below zero. grabPickup frees
+                        // the slot straight away.
                         if (pickup2.timer < 0.0f)
                             pickup2.inUse = false;
                     }
