@@ -458,9 +458,8 @@ namespace Beat_Hazard_XNA {
         }
 
         public void stopSong() {
-            // Uses the cached state, so nothing is sent to MediaPlayer when it is already stopped
-            // or paused.
-            if (this.cachedMediaState == MediaState.Playing) {
+            // Uses the cached state, so nothing is sent to MediaPlayer when it is already stopped.
+            if (this.cachedMediaState != MediaState.Stopped) {
                 MediaPlayer.Stop();
             }
         }
