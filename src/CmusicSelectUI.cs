@@ -363,7 +363,7 @@ namespace Beat_Hazard_XNA
             // the [0] text lookups still have an item.
             if (this.trackMenu.getNumItems() == 0)
             {
-                this.trackMenu.addItem(9, game.strings.NoSinglesFound, "", null, false, Game1.Color_White, Game1.Color_White);
+                this.trackMenu.addItem(-1, game.strings.NoSinglesFound, "", null, false, Game1.Color_White, Game1.Color_White);
                 this.iconMenu.addItem(0, " ", " ", game.iconFile[0], false, Game1.Color_White, null);
             }
 
@@ -481,7 +481,7 @@ namespace Beat_Hazard_XNA
             if (this.lastSelected == this.trackMenu.getSelectedItem().getVal())
             {
                 this.playTimer += game.frameTimeX;
-                if (this.playTimer > 2.0f)
+                if (this.playTimer > 2.0f && this.trackMenu.getSelectedItem().getVal() >= 0)
                 {
                     this.playTimer = -10000.0f;
 
@@ -544,6 +544,10 @@ namespace Beat_Hazard_XNA
 
                 // Uses the item value, which is the save index, not the visible row.
                 int idx = this.trackMenu.getSelectedItem().getVal();
+                if (idx < 0)
+                {
+                    return;
+                }
                 CsongSave tempSong = game.playerMgr.getSongSave(idx);
 
                 // make sure we can play this file
