@@ -183,8 +183,8 @@ namespace Beat_Hazard_XNA
 
             currMenu = 0;
             
-            // Volume items have values 1 to 10.
-            for (int i = 1; i <= 10; i++)
+            // Volume items have values 0 to 10.
+            for (int i = 0; i <= 10; i++)
             {
                 name=i.ToString();
                 volMenu.addItem(i,  name, null, true, Game1.Color_Body);
