@@ -155,14 +155,15 @@ namespace Beat_Hazard_XNA
                     return;
                 }
                 // On timeout, takes the first perk by enum value that is locked and unlockable.
-                // The loop is bounded by the menu row count, not the perk count.
+                // The loop is bounded by the perk count, and skips ultra-only perks unless ultra.
                 if (onlineTimer <= 0)
                 {
                     //pick one
-                    for (idx = 0; idx < menu.getNumItems(); idx++)
+                    for (idx = 0; idx < 23; idx++)
                     {
                         if (!game.perkMgr.isUnlocked(0, (Enums.Eperk)idx) &&
-                            game.perkMgr.canBeUnlocked(0, (Enums.Eperk)idx))
+                            game.perkMgr.canBeUnlocked(0, (Enums.Eperk)idx) &&
+                            !(game.perkMgr.isUltraOnly((Enums.Eperk)idx) && !game.ultra))
                         {
                             //pick this one
                             break;
