@@ -692,9 +692,8 @@ namespace Beat_Hazard_XNA
                     // best so far?
                     if (score > best)
                     {
-                        // A new best restarts the candidate list at slot 0. The equality test
-                        // below then also matches this same ship, so the first best is counted
-                        // again in slot 1 and numTargets becomes 1.
+                        // A new best restarts the candidate list at slot 0, and numTargets
+                        // holds the index of the last filled slot.
                         best = score;
                         ship.targetShipId = sp.id;
 
@@ -705,7 +704,7 @@ namespace Beat_Hazard_XNA
                     // Ties with the current best are collected so one of them can be picked at
                     // random. The starting best of 0.1 means a score of 0 or 0.5 never qualifies,
                     // so those types are never chosen as targets.
-                    if (score == best)
+                    else if (score == best)
                     {
                         // rand choose
                         numTargets++;
@@ -731,13 +730,11 @@ namespace Beat_Hazard_XNA
                 return;
             }
 
-            if (numTargets > 1)
+            if (numTargets > 0)
             {
                 // numTargets is the index of the last filled slot, so the tied candidates sit in
-                // targets[1..numTargets] and Next(numTargets - 1) returns 0..numTargets-2. With
-                // three tied targets that is 0 or 1, meaning slot 0 (the first best, written
-                // twice) or slot 1.
-                ship.targetShipId = targets[game.rand.Next(numTargets - 1)];
+                // targets[0..numTargets] and Next(numTargets + 1) returns 0..numTargets.
+                ship.targetShipId = targets[game.rand.Next(numTargets + 1)];
             }
 
             sp = game.shipMgr.ship[ship.targetShipId];
