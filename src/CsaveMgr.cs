@@ -512,9 +512,12 @@ namespace Beat_Hazard_XNA
                     catch(GuideAlreadyVisibleException)
                     {
                         deviceRequest = false;
+                        waitingForDeviceSelect = false;
                         //ignore only way is to use polling
                     }
                 }
+                else
+                    waitingForDeviceSelect = false;
             }
             else
             {
