@@ -2655,7 +2655,7 @@ namespace Beat_Hazard_XNA
 				// frames.
 				test++;
 				test %= 6;
-				test3 = 1;
+				test3 = 1 - test3;
 
 
 				// Stick angle to heading. Atan2 minus PI/2 matches rot, where 0 sends the (0,1)
