@@ -221,8 +221,8 @@ namespace Beat_Hazard_XNA
                 int id = shipIds[fireIdx];
 
                 // Only body segments fire. The entry at the cursor may be -1 once that segment is
-                // destroyed, so it is read directly from shipIds.
-                if (game.shipMgr.ship[id].shipType == Enums.EshipType.EshipType_SnakeBody)
+                // destroyed, so it is checked before the ship array is read.
+                if ((id != -1) && (game.shipMgr.ship[id].shipType == Enums.EshipType.EshipType_SnakeBody))
                 {
                     game.shipMgr.ship[id].activateTurrets();
                     game.effectMgr.ring(game.shipMgr.ship[id].getPos());
