@@ -140,14 +140,18 @@ namespace Beat_Hazard_XNA
         {
             int i;
             Vector2 vector;
-            // Takes the first free slot. If every slot is busy, i ends at MaxSpotEffects and the
-            // index below is out of range.
+            // Takes the first free slot. If every slot is busy, -1 is returned and nothing is
+            // shown.
             for (i = 0; i < Enums.MaxSpotEffects; i++)
             {
                 if (!this.spotEffect[i].inUse)
                 {
                     break;
                 }
+            }
+            if (i == Enums.MaxSpotEffects)
+            {
+                return -1;
             }
             this.spotEffect[i].inUse = true;
             this.spotEffect[i].type = Enums.EspotEffect.EspotEffect_stampIn;
@@ -178,6 +182,10 @@ namespace Beat_Hazard_XNA
                     break;
                 }
             }
+            if (i == Enums.MaxSpotEffects)
+            {
+                return;
+            }
             this.spotEffect[i].inUse = true;
             this.spotEffect[i].type = Enums.EspotEffect.EspotEffect_stampOut;
             this.spotEffect[i].timer = 0f;
@@ -202,6 +210,10 @@ namespace Beat_Hazard_XNA
                 {
                     break;
                 }
+            }
+            if (i == Enums.MaxSpotEffects)
+            {
+                return;
             }
             this.spotEffect[i].inUse = true;
             this.spotEffect[i].type = Enums.EspotEffect.EspotEffect_achievement;
@@ -258,6 +270,10 @@ namespace Beat_Hazard_XNA
                     }
                 }
             }
+            if (i == Enums.MaxSpotEffects)
+            {
+                return;
+            }
             this.spotEffect[i].inUse = true;
             this.spotEffect[i].type = Enums.EspotEffect.EspotEffect_tip;
             this.spotEffect[i].timer = 0f;
@@ -283,6 +299,10 @@ namespace Beat_Hazard_XNA
                     break;
                 }
             }
+            if (i == Enums.MaxSpotEffects)
+            {
+                return;
+            }
             this.spotEffect[i].inUse = true;
             this.spotEffect[i].type = Enums.EspotEffect.EspotEffect_news;
             this.spotEffect[i].timer = 0f;
@@ -305,6 +325,10 @@ namespace Beat_Hazard_XNA
                 {
                     break;
                 }
+            }
+            if (i == Enums.MaxSpotEffects)
+            {
+                return;
             }
             this.spotEffect[i].inUse = true;
             this.spotEffect[i].type = Enums.EspotEffect.EspotEffect_error;
