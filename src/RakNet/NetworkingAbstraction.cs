@@ -46,21 +46,27 @@ namespace RakNet
 			// call.
 			if (s_findSessionsInProgress) return;
 			s_findSessionsInProgress = true;
-			if (s_availableSessions != null && !s_availableSessions.IsDisposed)
+			try
 			{
-				s_availableSessions.Dispose();
-				s_availableSessions = null;
+				if (s_availableSessions != null && !s_availableSessions.IsDisposed)
+				{
+					s_availableSessions.Dispose();
+					s_availableSessions = null;
+				}
+				// Searching drops any current session, so callers lose their connection by calling
+				// this.
+				if (s_networkSession != null)
+				{
+					s_networkSession.Dispose();
+					s_networkSession = null;
+				}
+				// Player-match sessions with one local gamer, no property filter.
+				s_availableSessions = NetworkSession.Find(NetworkSessionType.PlayerMatch, 1, null);
 			}
-			// Searching drops any current session, so callers lose their connection by calling
-			// this.
-			if (s_networkSession != null)
+			finally
 			{
-				s_networkSession.Dispose();
-				s_networkSession = null;
+				s_findSessionsInProgress = false;
 			}
-			// Player-match sessions with one local gamer, no property filter.
-			s_availableSessions = NetworkSession.Find(NetworkSessionType.PlayerMatch, 1, null);
-			s_findSessionsInProgress = false;
 		}
 
 		//-----------------------------------------
@@ -83,12 +89,11 @@ namespace RakNet
 		//-----------------------------------------
 		public static bool JoinSession(int sessionID)
 		{
-            // The old session is disposed but the field is only replaced on success or a join
-            // failure; an invalid index returns with the disposed object still stored, which
-            // HasSession() detects via IsDisposed.
+            // The old session is disposed and cleared before the index is checked.
             if (s_networkSession != null)
             {
                 s_networkSession.Dispose();
+                s_networkSession = null;
             }
 			if (s_availableSessions == null || sessionID < 0 || sessionID >= s_availableSessions.Count)
 			{
