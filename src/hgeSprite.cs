@@ -220,7 +220,7 @@ namespace Beat_Hazard_XNA
         }
 
         /// <summary>
-        /// Resets the source size and texture size, but the draw rectangle and the normalised
+        /// Resets the source size, texture size and draw rectangle, but the normalised
         /// values keep their previous values until changed elsewhere.
         /// </summary>
         public void SetRect(Rectangle r)
@@ -231,6 +231,7 @@ namespace Beat_Hazard_XNA
             texh = r.Height;
             textureWidth = r.Width;
             textureHeight = r.Height;
+            rect = new Rectangle((int)texx, (int)texy, (int)texw, (int)texh);
         }
 	}
 }
