@@ -1,6 +1,8 @@
 extern alias MonoGame;
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Beat_Hazard_XNA;
 using GamePad = Microsoft.Xna.Framework.Input.GamePad;
 using MonoGame::Microsoft.Xna.Framework;
@@ -63,6 +65,13 @@ namespace Game.Tests
         public static void Release(PlayerIndex pad)
         {
             Hold(pad, 0);
+        }
+
+        /// <summary>The texts of the stamps and notices on screen.</summary>
+        public static string[] Texts(Game1 game)
+        {
+            CspotEffect[] spots = (CspotEffect[])typeof(CspotEffectMgr).GetField("spotEffect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.spotEffectMgr);
+            return spots.Where(e => e.inUse && e.txt != null).Select(e => e.txt).ToArray();
         }
 
         /// <summary>Holds the buttons for a few frames, then lets go (the game acts on release).</summary>

@@ -118,7 +118,7 @@ namespace Game.Tests
 
         static string[] Texts()
         {
-            return Field<CspotEffect[]>(game.spotEffectMgr, "spotEffect").Where(e => e.inUse && e.txt != null).Select(e => e.txt).ToArray();
+            return GameHarness.Texts(game);
         }
 
         [Fact]
@@ -169,6 +169,9 @@ namespace Game.Tests
             Stick(game, 1, 0);
             Assert.Equal(volume + 0.1f, game.masterVolume, 3);
             Assert.Equal(game.masterVolume, Microsoft.Xna.Framework.Media.MediaPlayer.Volume, 3);
+            for (int n = 0; n < 10; n++)
+                Stick(game, 1, 0);
+            Assert.Equal(1f, game.masterVolume, 3); // the last item, labelled 10, is full volume
             for (int row = 1; row < 6; row++)
             {
                 Stick(game, 0, -1);

@@ -120,7 +120,8 @@ namespace Game.Tests
                 GameHarness.Press(game, Buttons.A);
                 To(game, Playing);
 
-                Assert.True(GameHarness.StepUntil(game, () => game.music.getCurrSongTitle() != "Beat Test", 2000), "the track did not end");
+                game.gameMgr.setCurrNumLives(0, 99); // the idle ship outlives the track
+                Assert.True(GameHarness.StepUntil(game, () => game.music.getCurrSongTitle() != "Beat Test", 6000), "the track did not end");
                 Assert.Equal(Playing, game.gameMode);
                 Assert.Equal(game.playerMgr.getSongSave(next).title, game.music.getCurrSongTitle());
                 Assert.True(game.music.isPlaying());

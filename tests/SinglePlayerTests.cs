@@ -2,6 +2,7 @@ extern alias MonoGame;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Beat_Hazard_XNA;
 using Microsoft.Xna.Framework.GamerServices;
@@ -297,8 +298,11 @@ namespace Game.Tests
         {
             try
             {
+                CsongSave beat = game.playerMgr.getSongSave(game.playerMgr.findSong("Beat Test", 31f));
+                beat.percentComplete = 0.1f; // a stored track record, passed 3 s in
                 StartRound(false);
                 game.gameMgr.setCurrNumLives(0, 99); // the idle ship outlives the track
+                Assert.True(Within(10, () => GameHarness.Texts(game).Contains(game.strings.NewTrackRecord)), "no new track record");
                 Assert.True(Within(60, () => game.gameMgr.isGameOver()), "the round did not end");
                 Assert.Equal(1f, game.gameMgr.getPercentComplete());
                 Assert.True(StepUntil(() => Mode == Enums.EgameMode.EgameMode_GameOver, 400), "stuck in " + Mode);

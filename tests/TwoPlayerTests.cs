@@ -84,6 +84,8 @@ namespace Game.Tests
             H.Release(PlayerIndex.Two);
             Assert.True(game.shipMgr.ship[0].pos.X < start0.X - 10 && game.shipMgr.ship[0].pos.Y == start0.Y, "ship 0 went left? " + game.shipMgr.ship[0].pos);
             Assert.True(game.shipMgr.ship[1].pos.Y < start1.Y - 10 && game.shipMgr.ship[1].pos.X == start1.X, "ship 1 went up? " + game.shipMgr.ship[1].pos);
+            game.gameMgr.setCurrNumLives(0, 99); // the idle ships outlive the track
+            game.gameMgr.setCurrNumLives(1, 99);
         }
 
         /// <summary>Both players lose a ship with no lives left.</summary>
@@ -128,6 +130,7 @@ namespace Game.Tests
         {
             StartRound(2);
             Assert.True(game.bossRush);
+            Assert.Equal(Enums.Edifficulty.Edifficulty_Hard, game.gameMgr.gameDifficulty); // fixed, as in single-player boss rush
             LoseLastLives();
             EndScreenToRank(M.EgameMode_GameOverBossRush);
         }
