@@ -178,16 +178,16 @@ namespace Beat_Hazard_XNA
             if (aString != null)
             {
                 char[] chars;
-                float math;
+                float width;
                 chars = aString.ToCharArray();
-                for (math = 0f; math < aString.Length; math++)
+                for (int j = 0; j < aString.Length; j++)
                 {
-                    if (chars[(int)(math)] > 255)
+                    if (chars[j] > 255)
                     {
-                        chars[(int)(math)] = '*';
+                        chars[j] = '*';
                     }
                 }
-                math = 0f;
+                width = 0f;
                 for (int k = 0; k < aString.Length; k++)
                 {
                     i = chars[k];
@@ -199,15 +199,15 @@ namespace Beat_Hazard_XNA
                     {
                         continue;
                     }
-                    math += letters[i].GetWidth() + pre[i] + post[i] + fTracking;
+                    width += letters[i].GetWidth() + pre[i] + post[i] + fTracking;
                 }
                 if (!(bMultiline))
                 {
-                    return (math * fScale) * fProportion;
+                    return (width * fScale) * fProportion;
                 }
-                else if (math > stringWidth)
+                else if (width > stringWidth)
                 {
-                    stringWidth = math;
+                    stringWidth = width;
                 }
             }
 
@@ -239,11 +239,11 @@ namespace Beat_Hazard_XNA
                 i2 = 0;
                 while (i2 < aString.Length)
                 {
-                    if (chars[(int)(i2)] > 255)
+                    if (chars[i2] > 255)
                     {
-                        chars[(int)(i2)] = '*';
+                        chars[i2] = '*';
                     }
-                    if (chars[(int)(i2)] == '\n')
+                    if (chars[i2] == '\n')
                     {
                         // Line advance is the tallest glyph height times scale and spacing,
                         // truncated to whole pixels.
@@ -261,7 +261,7 @@ namespace Beat_Hazard_XNA
                     }
                     else
                     {
-                        i = chars[(int)(i2)];
+                        i = chars[i2];
                         if (letters[i] == null)
                         {
                             i = (int)('*');
@@ -304,10 +304,8 @@ namespace Beat_Hazard_XNA
         /// </summary>
         public int MeasureString(String txt, float scale)
         {
-            float temp;
             font.SetScale(scale);
-            temp = font.GetStringWidth(txt);
-            return (int)temp;
+            return (int)font.GetStringWidth(txt);
         }
     }
 }
