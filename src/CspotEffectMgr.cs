@@ -35,12 +35,10 @@ namespace Beat_Hazard_XNA
         }
         public void process()
         {
-            bool flag;
-            CspotEffect[] spotEffect;
+            bool noNewsProcessed;
             int j;
-            bool flag2 = true;
-            flag = true;
-            spotEffect = this.spotEffect;
+            bool firstAchievement = true;
+            noNewsProcessed = true;
             for (j = 0; j < Enums.MaxSpotEffects; j++)
             {
                 // Only the first active achievement in slot order advances, so queued achievements
@@ -49,10 +47,10 @@ namespace Beat_Hazard_XNA
                 {
                     if (spotEffect[j].type == Enums.EspotEffect.EspotEffect_achievement)
                     {
-                        if (flag2)
+                        if (firstAchievement)
                         {
                             spotEffect[j].process();
-                            flag2 = false;
+                            firstAchievement = false;
                         }
                     }
                     else
@@ -61,45 +59,41 @@ namespace Beat_Hazard_XNA
                     }
                 }
             }
-            spotEffect = this.spotEffect;
             // News that has already started, timer above zero, gets priority so the visible
             // headline finishes before another begins.
             for (j = 0; j < Enums.MaxSpotEffects; j++)
             {
-                if (!flag)
+                if (!noNewsProcessed)
                 {
                     break;
                 }
                 if (spotEffect[j].inUse && spotEffect[j].type == Enums.EspotEffect.EspotEffect_news && spotEffect[j].timer > 0f)
                 {
                     spotEffect[j].process();
-                    flag = false;
+                    noNewsProcessed = false;
                 }
             }
-            spotEffect = this.spotEffect;
             // If none has started, the first waiting news item is started; at most one news item
             // advances per frame.
-            if (flag)
+            if (noNewsProcessed)
             {
                 for (j = 0; j < Enums.MaxSpotEffects; j++)
                 {
-                    if (!flag)
+                    if (!noNewsProcessed)
                     {
                         return;
                     }
                     if (spotEffect[j].inUse && spotEffect[j].type == Enums.EspotEffect.EspotEffect_news)
                     {
                         spotEffect[j].process();
-                        flag = false;
+                        noNewsProcessed = false;
                     }
                 }
             }
         }
         public void draw()
         {
-            CspotEffect[] spotEffect;
             int j;
-            spotEffect = this.spotEffect;
             // Achievements and news are left out here; news is drawn only via drawNews so the
             // caller controls its layer.
             for (j = 0; j < Enums.MaxSpotEffects; j++)
@@ -109,7 +103,6 @@ namespace Beat_Hazard_XNA
                     spotEffect[j].draw();
                 }
             }
-            spotEffect = this.spotEffect;
             for (j = 0; j < Enums.MaxSpotEffects; j++)
             {
                 // Only the first achievement is drawn, matching the one that process advances.
@@ -122,9 +115,7 @@ namespace Beat_Hazard_XNA
         }
         public void drawNews()
         {
-            CspotEffect[] spotEffect;
             int j;
-            spotEffect = this.spotEffect;
             for (j = 0; j < Enums.MaxSpotEffects; j++)
             {
                 // Only a started news item is shown; waiting ones stay hidden until process begins
@@ -242,7 +233,7 @@ namespace Beat_Hazard_XNA
             int i;
             // Only one tip exists at a time: a new tip reuses the active tip slot, and empty text
             // removes it.
-            bool flag2 = false;
+            bool tipFound = false;
             for (i = 0; i < Enums.MaxSpotEffects; i++)
             {
                 if (this.spotEffect[i].inUse && this.spotEffect[i].type == Enums.EspotEffect.EspotEffect_tip)
@@ -252,7 +243,7 @@ namespace Beat_Hazard_XNA
                         this.spotEffect[i].inUse = false;
                         return;
                     }
-                    flag2 = true;
+                    tipFound = true;
                     break;
                 }
             }
@@ -260,7 +251,7 @@ namespace Beat_Hazard_XNA
             {
                 return;
             }
-            if (!flag2)
+            if (!tipFound)
             {
                 for (i = 0; i < Enums.MaxSpotEffects; i++)
                 {
@@ -346,9 +337,7 @@ namespace Beat_Hazard_XNA
         }
         public void clearSpotEffects()
         {
-            CspotEffect[] spotEffect;
             int j;
-            spotEffect = this.spotEffect;
             for (j = 0; j < Enums.MaxSpotEffects; j++)
             {
                 // Achievements and news survive a clear so pending notifications aren't lost on
