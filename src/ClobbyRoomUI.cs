@@ -1074,8 +1074,8 @@ game.lobbyMgr.clearAllRoomFlags();
             float h = game.safeY; 
             pos.X = game.safeX; 
             pos.Y = h; 
-            string roary = game.lobbyMgr.getMyName();
-            game.drawString(roary,pos,0,Color.White,0.8f,false,false, true);
+            string label = game.lobbyMgr.getMyName();
+            game.drawString(label,pos,0,Color.White,0.8f,false,false, true);
 
             // Other user name
             if(game.lobbyMgr.getNumPlayersInRoom() == 2)
@@ -1085,13 +1085,13 @@ game.lobbyMgr.clearAllRoomFlags();
 
                 if(game.lobbyMgr.connected())
                 {
-                    roary = game.lobbyMgr.getOtherName();
+                    label = game.lobbyMgr.getOtherName();
                 }
                 else
                 {
-                    roary = "CONNECTING";
+                    label = "CONNECTING";
                 }
-                game.drawString(roary,pos,0,Color.White,0.8f,false,false, true, false, true);
+                game.drawString(label,pos,0,Color.White,0.8f,false,false, true, false, true);
             }
 
             // Player score totals
@@ -1108,8 +1108,8 @@ game.lobbyMgr.clearAllRoomFlags();
 
                     pos.Y += 20; 
 
-                    roary = game.onlineMgr.getHead2HeadWins(0) + " - " + game.onlineMgr.getHead2HeadWins(1);
-                    game.drawString(roary,pos,0,Color.White,0.5f,true,false, true);
+                    label = game.onlineMgr.getHead2HeadWins(0) + " - " + game.onlineMgr.getHead2HeadWins(1);
+                    game.drawString(label,pos,0,Color.White,0.5f,true,false, true);
                 }
                 else
                 {
@@ -1119,8 +1119,8 @@ game.lobbyMgr.clearAllRoomFlags();
 
                     pos.Y += 20; 
 
-                    roary = game.onlineMgr.getCoopWins(1) + " / " + game.onlineMgr.getCoopWins(0);
-                    game.drawString(roary,pos,0,Color.White,0.5f,true,false, true);
+                    label = game.onlineMgr.getCoopWins(1) + " / " + game.onlineMgr.getCoopWins(0);
+                    game.drawString(label,pos,0,Color.White,0.5f,true,false, true);
                 }
             }
 

@@ -246,15 +246,15 @@ namespace Beat_Hazard_XNA
 			}
 			// The unlock-all achievement is granted only when every one of the 23 perks is
 			// unlocked.
-			bool flag = true;
+			bool allUnlocked = true;
 			for (int j = 0; j < 23; j++)
 			{
 				if (!this.game.perkMgr.isUnlocked(0, (Enums.Eperk)j, false))
 				{
-					flag = false;
+					allUnlocked = false;
 				}
 			}
-			if (flag)
+			if (allUnlocked)
 			{
 				this.game.achievementMgr.setUnlockAllPerks();
 			}

@@ -66,9 +66,9 @@ namespace Beat_Hazard_XNA
 		private float flash;
 		public int patId; 
 
-		private int test;
-		private int test2;
-		private int test3;
+		private int missileCycle;
+		private int steadyShotCycle;
+		private int turretAlternate;
 		private int hazCycle;
 		private Vector2 miscDp; //dont use between calls
 		private SshipElement miscSe; //doesnt need to share data between calls
@@ -2650,12 +2650,13 @@ namespace Beat_Hazard_XNA
 				doFire = true;
 				game.achievementMgr.clearDontFireFor1Min();
 				game.multiplierMgr.clearDareDevilTimer(id);
-				// test cycles 0..5 and test2 cycles 0..4 while the right stick is held. The extra
-				// shots on test == 1 and test2 == 0 therefore fire once every 6 and every 5
-				// frames.
-				test++;
-				test %= 6;
-				test3 = 1 - test3;
+				// missileCycle cycles 0..5 and steadyShotCycle cycles 0..4 while the right stick is
+				// held. The extra shots on missileCycle == 1 and steadyShotCycle == 0 therefore fire
+				// once every 6 and every 5 frames; turretAlternate takes the main and the spread
+				// turrets in turn.
+				missileCycle++;
+				missileCycle %= 6;
+				turretAlternate = 1 - turretAlternate;
 
 
 				// Stick angle to heading. Atan2 minus PI/2 matches rot, where 0 sends the (0,1)
@@ -2671,8 +2672,8 @@ namespace Beat_Hazard_XNA
 				while (angDiff < -Math.PI) angDiff += (float)(Math.PI*2.0);
 				rot += angDiff * 0.5f;
 
-				test2++;
-				test2 %= 5;
+				steadyShotCycle++;
+				steadyShotCycle %= 5;
 			}
 			if (game.invadersMode)
 			{
@@ -2713,7 +2714,7 @@ namespace Beat_Hazard_XNA
 						firePlayerMissile(id);
 					}
 				}
-				else if (test == 1)
+				else if (missileCycle == 1)
 				{
 					game.gameMgr.numBulletsTotal++;
 					game.gameMgr.addMovingAveBullet();
@@ -2741,7 +2742,7 @@ namespace Beat_Hazard_XNA
                 }
 			}
 
-			if (((test3 == 1)&&(game.music.getShotPower() > Enums.freqThreshold)) || (hasUltraBeam))
+			if (((turretAlternate == 1)&&(game.music.getShotPower() > Enums.freqThreshold)) || (hasUltraBeam))
 			{
 				game.gameMgr.numBulletsTotal++;
 				if (doFire)
@@ -2753,7 +2754,7 @@ namespace Beat_Hazard_XNA
 					}
 				}
 			}
-			if (((test3 == 0)&&(game.music.getShotPower() > Enums.freqThresholdHigh)) || (hasUltraBeam))
+			if (((turretAlternate == 0)&&(game.music.getShotPower() > Enums.freqThresholdHigh)) || (hasUltraBeam))
 			{
 				if (numPowPickups >= 2)
 				{
@@ -2773,7 +2774,7 @@ namespace Beat_Hazard_XNA
 					}
 				}
 			}
-			if ((test3 == 1)&&(game.music.getShotPower() > Enums.freqThresholdHigh2)&&(!game.isRunningSlowly) && (hasUltraBeam == false))
+			if ((turretAlternate == 1)&&(game.music.getShotPower() > Enums.freqThresholdHigh2)&&(!game.isRunningSlowly) && (hasUltraBeam == false))
 			{
 				game.gameMgr.numBulletsTotal++;
 				if (numPowPickups >= 4)
@@ -2795,7 +2796,7 @@ namespace Beat_Hazard_XNA
 
 			}
 
-			if ((test2 == 0)&&(hasUltraBeam == false))
+			if ((steadyShotCycle == 0)&&(hasUltraBeam == false))
 			{
 				game.gameMgr.numBulletsTotal++;
 				game.gameMgr.addMovingAveBullet();
