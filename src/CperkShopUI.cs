@@ -56,26 +56,21 @@ namespace Beat_Hazard_XNA
 					}
 				}
 				string perkLevelText = this.game.perkMgr.getPerkLevelText(eperk);
-				string str2;
-				string str3;
+				string costText;
 				if (this.game.perkMgr.getLevelBought(0, eperk, false) == -1)
 				{
-					str3 = this.game.strings.Purchase + " $" + this.game.perkMgr.getNextLevelCost(0, eperk);
-					str2 = "";
+					costText = this.game.strings.Purchase + " $" + this.game.perkMgr.getNextLevelCost(0, eperk);
 					perkLevelText += ".     ";
 				}
 				else if (this.game.perkMgr.getNextLevelCost(0, eperk) != 0)
 				{
-					str3 = this.game.strings.Upgrade + " $" + this.game.perkMgr.getNextLevelCost(0, eperk);
-					str2 = "";
+					costText = this.game.strings.Upgrade + " $" + this.game.perkMgr.getNextLevelCost(0, eperk);
 					perkLevelText += ".     ";
 				}
 				else
 				{
-					str3 = "";
-					str2 = "";
+					costText = "";
 				}
-				perkLevelText += str2;
 				// The level text is cleared here, so rows carry no body text; the description
 				// shows as a tip in process instead.
 				perkLevelText = "";
@@ -87,7 +82,7 @@ namespace Beat_Hazard_XNA
 					{
 						this.menu.addItem(i, str, perkLevelText, null, false, Color.Red, new Color?(Game1.Color_Body));
 						this.iconMenu.addItem(i, " ", "", null, false, Color.White, null);
-						this.costMenu.addItem(i, str3, "", null, false, Color.Red, null);
+						this.costMenu.addItem(i, costText, "", null, false, Color.Red, null);
 					}
 					else if (this.game.perkMgr.isEnabled(0, eperk, false, false) || this.game.perkMgr.isAlwaysEnabled(eperk))
 					{
@@ -100,19 +95,19 @@ namespace Beat_Hazard_XNA
 						{
 							this.iconMenu.addItem(i, " ", "", this.game.iconBoxTick, false, this.game.colGreen, null);
 						}
-						this.costMenu.addItem(i, str3, "", null, false, this.game.colGreen, null);
+						this.costMenu.addItem(i, costText, "", null, false, this.game.colGreen, null);
 					}
 					else if (!this.game.perkMgr.canBeEnabled(0, eperk))
 					{
 						this.menu.addItem(i, str, perkLevelText, null, false, Color.Gray, new Color?(Game1.Color_Body));
 						this.iconMenu.addItem(i, " ", "", null, false, Color.White, null);
-						this.costMenu.addItem(i, str3, "", null, false, Color.Gray, null);
+						this.costMenu.addItem(i, costText, "", null, false, Color.Gray, null);
 					}
 					else
 					{
 						this.menu.addItem(i, str, perkLevelText, null, false, Game1.Color_Title, new Color?(Game1.Color_Body));
 						this.iconMenu.addItem(i, " ", "", this.game.iconBox, false, Color.Yellow, null);
-						this.costMenu.addItem(i, str3, "", null, false, Game1.Color_Title, null);
+						this.costMenu.addItem(i, costText, "", null, false, Game1.Color_Title, null);
 					}
 				}
 			}
@@ -186,22 +181,22 @@ namespace Beat_Hazard_XNA
 			this.costMenu = new CUIMenu();
 			this.costMenu.init(this.game);
 			int x;
-			int x2;
+			int costInset;
 			if (this.game.widescreen)
 			{
 				x = 0;
-				x2 = 250;
+				costInset = 250;
 			}
 			else
 			{
 				x = 0;
-				x2 = 200;
+				costInset = 200;
 			}
 			// The name menu starts 50 px right of the icon column; the cost column sits 250 px
 			// (widescreen) or 200 px from the right safe edge.
 			this.menu.setPosSize(this.game.safeX + 50, this.game.safeY + 120, this.game.width - this.game.safeX * 2, this.game.height - (this.game.safeY + 250));
 			this.iconMenu.setPosSize(this.game.safeX + x, this.game.safeY + 120, this.game.width - this.game.safeX * 2, this.game.height - (this.game.safeY + 250));
-			this.costMenu.setPosSize(this.game.width - (this.game.safeX + x2), this.game.safeY + 120, this.game.width - this.game.safeX * 2, this.game.height - (this.game.safeY + 250));
+			this.costMenu.setPosSize(this.game.width - (this.game.safeX + costInset), this.game.safeY + 120, this.game.width - this.game.safeX * 2, this.game.height - (this.game.safeY + 250));
 			this.iconMenu.setDrawHighlight(false);
 			this.iconMenu.setCollapse(false);
 			this.costMenu.setDrawHighlight(false);
