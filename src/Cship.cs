@@ -3067,10 +3067,10 @@ namespace Beat_Hazard_XNA
 			}
 			if (behUseAimPos)
 			{
-				float bap = 0.0f;
+				float aimPull = 0.0f;
                 if (behOrbitAimPoint)
                 {
-                    bap = 0.005f;
+                    aimPull = 0.005f;
                 }
                 else
                 {
@@ -3078,11 +3078,11 @@ namespace Beat_Hazard_XNA
 					{
 						// Steering force is proportional to distance. At 500 pixels an ordinary
 						// ship gains 0.16 per frame at frameComp 1, and a BullDog 0.4.
-						bap = 0.0008f * game.frameComp;
+						aimPull = 0.0008f * game.frameComp;
 					}
 					else
 					{
-						bap = 0.00032f * game.frameComp;
+						aimPull = 0.00032f * game.frameComp;
 					}
                     
                 }
@@ -3099,8 +3099,8 @@ namespace Beat_Hazard_XNA
 				{
 					vec.X = (float)(behAimPos.X - pos.X); 
 					vec.Y = (float)(behAimPos.Y - pos.Y);                
-					vec.X *= bap;
-					vec.Y *= bap;
+					vec.X *= aimPull;
+					vec.Y *= aimPull;
 					vel.X += vec.X;
 					vel.Y += vec.Y;
 				}
@@ -3300,7 +3300,7 @@ namespace Beat_Hazard_XNA
 				float w = q - rot;
 				while (w > Math.PI) w -= (float)(Math.PI*2.0);
 				while (w < -Math.PI) w += (float)(Math.PI*2.0);
-				float mta = 0.0f;
+				float turnRate = 0.0f;
                 if (isMiniBoss)
                 {
                     if (shipType == Enums.EshipType.EshipType_SuperBoss)
@@ -3318,27 +3318,27 @@ namespace Beat_Hazard_XNA
                     {
                         case Enums.EmagnatudeType.EmagnatudeType_VeryLow:
                         {
-                            mta = 0.005f;
+                            turnRate = 0.005f;
                             break;
                         }
                         case Enums.EmagnatudeType.EmagnatudeType_Low:
                         {
-                            mta = 0.02f;
+                            turnRate = 0.02f;
                             break;
                         }
                         case Enums.EmagnatudeType.EmagnatudeType_Medium:
                         {
-                            mta = 0.05f;
+                            turnRate = 0.05f;
                             break;
                         }
                         case Enums.EmagnatudeType.EmagnatudeType_High:
                         {
-                            mta = 0.1f;
+                            turnRate = 0.1f;
                             break;
                         }
                         case Enums.EmagnatudeType.EmagnatudeType_VeryHigh:
                         {
-                            mta = 0.2f;
+                            turnRate = 0.2f;
                             break;
                         }
                     }
@@ -3348,10 +3348,10 @@ namespace Beat_Hazard_XNA
                     {
                         if ((shipType == Enums.EshipType.EshipType_Missile)||(shipType == Enums.EshipType.EshipType_Disc))
                         {
-                            mta = 0.0f;
+                            turnRate = 0.0f;
                         }
                     }
-                    rot += w * mta;
+                    rot += w * turnRate;
                 }
 
 			}

@@ -31,43 +31,43 @@ namespace Beat_Hazard_XNA
 		
 			// Each line starts 0.1s after the previous one, giving a staggered stamp-in: 0.1, 0.2,
 			// ... 0.8.
-			float logic = 0.1f;
+			float delay = 0.1f;
 			
 			Vector2 pos = new Vector2(game.width2, game.safeX + 20);
-			game.spotEffectMgr.doStampInEffect("CONGRATULATIONS!", null, pos, Game1.Color_Title, 0, 1, logic, true, false);
+			game.spotEffectMgr.doStampInEffect("CONGRATULATIONS!", null, pos, Game1.Color_Title, 0, 1, delay, true, false);
 			
-			logic += 0.1f;
+			delay += 0.1f;
 			pos.Y += 80;
 			
-			game.spotEffectMgr.doStampInEffect("YOU ARE ELITE", null, pos, Game1.Color_Title, 0, 0.8f, logic, true, false);
+			game.spotEffectMgr.doStampInEffect("YOU ARE ELITE", null, pos, Game1.Color_Title, 0, 0.8f, delay, true, false);
 			
-			logic += 0.1f;
+			delay += 0.1f;
 			pos.Y += 30;
 			
-			game.spotEffectMgr.doStampInEffect("As a reward, you have unlocked the Gold Ship of Awesomeness", null, pos, Game1.Color_Body, 0, 0.6f, logic, true, false);
+			game.spotEffectMgr.doStampInEffect("As a reward, you have unlocked the Gold Ship of Awesomeness", null, pos, Game1.Color_Body, 0, 0.6f, delay, true, false);
 
-			logic += 0.1f;
+			delay += 0.1f;
 			pos.Y += 30;
-			game.spotEffectMgr.doStampInEffect("", null, pos, Game1.Color_Body, 0, 0.6f, logic, true, false);
+			game.spotEffectMgr.doStampInEffect("", null, pos, Game1.Color_Body, 0, 0.6f, delay, true, false);
 			
-			logic += 0.1f;
+			delay += 0.1f;
 			pos.Y += 170;
-			game.spotEffectMgr.doStampInEffect("", game.stars, pos, Game1.Color_White, 0, 1, logic, true, false);
+			game.spotEffectMgr.doStampInEffect("", game.stars, pos, Game1.Color_White, 0, 1, delay, true, false);
 			
-			logic += 0.1f;
+			delay += 0.1f;
 			pos.Y += 45;
 			
-			game.spotEffectMgr.doStampInEffect("If you're enjoying the game, I would appreciate it if you could give the game a good rating", null, pos, Game1.Color_Body, 0, 0.6f, logic, true, false);
+			game.spotEffectMgr.doStampInEffect("If you're enjoying the game, I would appreciate it if you could give the game a good rating", null, pos, Game1.Color_Body, 0, 0.6f, delay, true, false);
 			
-			logic += 0.1f;
+			delay += 0.1f;
 			pos.Y += 30;
 			
-			game.spotEffectMgr.doStampInEffect("This will help with game sales and enables me to keep making great indie games", null, pos, Game1.Color_Body, 0, 0.6f, logic, true, false);
+			game.spotEffectMgr.doStampInEffect("This will help with game sales and enables me to keep making great indie games", null, pos, Game1.Color_Body, 0, 0.6f, delay, true, false);
 			
-			logic += 0.1f;
+			delay += 0.1f;
 			pos.Y = game.height - (game.safeY + 50);
 			
-			game.spotEffectMgr.doStampInEffect("You can turn the Gold Ship on and off in the options screen", null, pos, Game1.Color_Body, 0, 0.5f, logic, true, false);
+			game.spotEffectMgr.doStampInEffect("You can turn the Gold Ship on and off in the options screen", null, pos, Game1.Color_Body, 0, 0.5f, delay, true, false);
 
 		}
 		public void process()

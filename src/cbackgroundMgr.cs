@@ -152,7 +152,7 @@ namespace Beat_Hazard_XNA
         {
             int i;
             Sbg curBg;
-            float music;
+            float driftScale;
             Microsoft.Xna.Framework.Vector2 shipVel = new Microsoft.Xna.Framework.Vector2(0, 0);
             Microsoft.Xna.Framework.Vector2 posAdj = new Microsoft.Xna.Framework.Vector2(0, 0);
 
@@ -206,10 +206,10 @@ namespace Beat_Hazard_XNA
 
             // Drift speed grows with the wave: wave 0 gives no drift, wave 5 gives half, and wave
             // 10 or later gives full speed.
-            music = ((float)game.gameMgr.waveNum * 0.1f);
-            if (music > 1.0f)
+            driftScale = ((float)game.gameMgr.waveNum * 0.1f);
+            if (driftScale > 1.0f)
             {
-                music = 1.0f;
+                driftScale = 1.0f;
             }
 
             // Early waves in play fade toward a fixed target instead of following the music.
@@ -244,8 +244,8 @@ namespace Beat_Hazard_XNA
             for (i = 0; i < Enums.maxBg - lessBg; i++)
             {
                 curBg = bg[i];
-                curBg.pos.X += (curBg.speed.X * music * .2f);
-                curBg.pos.Y += (curBg.speed.Y * music * .2f);
+                curBg.pos.X += (curBg.speed.X * driftScale * .2f);
+                curBg.pos.Y += (curBg.speed.Y * driftScale * .2f);
                 // Bigger shapes move more against the ship's velocity, which gives a depth effect.
                 curBg.pos.X -= (vel.X * (curBg.scale + 0.1f) * 0.6f);
                 curBg.pos.Y -= (vel.Y * (curBg.scale + 0.1f) * 0.6f);
