@@ -74,7 +74,7 @@ namespace Beat_Hazard_XNA
             powerupCharge = new float[2, 4];
             isBeatHazard = new bool[2];
 
-            pickupRelativeProb = new float[14] {    0.1f,  //Enums.EpickupType.EpickupType_reflectFire
+            pickupRelativeProb = new float[(int)Enums.EpickupType.EpickupType_numTypes] {    0.1f,  //Enums.EpickupType.EpickupType_reflectFire
                                                     0.15f,  //Enums.EpickupType.EpickupType_missileWingman
                                                     0.15f,  //Enums.EpickupType.EpickupType_ultraBeam
                                                     0.8f,   //Enums.EpickupType.EpickupType_multiplier
@@ -91,41 +91,41 @@ namespace Beat_Hazard_XNA
 
             #region shipDropProb
 
-            shipDropProb = new float[34] {
-                0.3f,   //EshipType_Small,
-                0.0f,   //EshipType_Medium,
-                0.0f,   //EshipType_Large,
-                0.3f,   //EshipType_Elite,
-                0.0f,   //EshipType_Boss
-                0.0f,   //EshipType_MiniBoss4
-                0.0f,   //EshipType_MiniBoss6
-                0.05f,  //EshipType_ChaserSmall
-                0.05f,  //EshipType_ChaserMedium
-                0.05f,  //EshipType_ChaserLarge
-                0.4f,   //EshipType_SplitterSmall
-                0.4f,   //EshipType_SplitterLarge
-                0.4f,   //EshipType_SplitterMothership
-                0.01f,  //EshipType_Homer
-                0.4f,   //EshipType_BubbleSmall
-                0.4f,   //EshipType_BubbleBig
-                0.4f,   //EshipType_BubbleMothership
-                1.0f,   //EshipType_InvaderSmall
-                1.0f,   //EshipType_InvaderMiddle
-                1.0f,   //EshipType_InvaderBig
-                0.0f,   //EshipType_AsteroidSmall
-                0.1f,   //EshipType_AsteroidBig
-                0.0f,   //EshipType_Bullet
-                0.0f,   //EshipType_HomerBullet
-                0.0f,   //EshipType_SuperBoss
-                0.0f,   //EshipType_Aadam
-                0.0f,   //EshipType_SuperBubble
-                0.0f,   //EshipType_SinWaver
-                0.0f,   //EshipType_Leech
-                0.0f,   //EshipType_Sucker
-                0.0f,   //EshipType_BuzzerLarge
-                0.0f,   //EshipType_Empty
-                0.0f,
-                0.0f
+            shipDropProb = new float[(int)Enums.EshipType.EshipType_NumTypes] {
+                0.3f,   //EshipType_AsteroidB
+                0.0f,   //EshipType_AsteroidM
+                0.0f,   //EshipType_AsteroidS
+                0.3f,   //EshipType_MagAsteroidB
+                0.0f,   //EshipType_MagAsteroidM
+                0.0f,   //EshipType_MagAsteroidS
+                0.0f,   //EshipType_FlockBlob
+                0.05f,  //EshipType_Scout
+                0.05f,  //EshipType_ArmedScout
+                0.05f,  //EshipType_Fighter
+                0.4f,   //EshipType_BullDog
+                0.4f,   //EshipType_MineShip
+                0.4f,   //EshipType_Reaper
+                0.01f,  //EshipType_Pulsar
+                0.4f,   //EshipType_Stalker
+                0.4f,   //EshipType_Repulser
+                0.4f,   //EshipType_MiniSnake
+                1.0f,   //EshipType_MiniBoss
+                1.0f,   //EshipType_SuperBoss
+                1.0f,   //EshipType_SnakeHead
+                0.0f,   //EshipType_FlockBossMiddle
+                0.1f,   //EshipType_InvaderLine
+                0.0f,   //EshipType_InvaderCircle
+                0.0f,   //EshipType_InvaderChevron
+                0.0f,   //EshipType_InvaderTwister
+                0.0f,   //EshipType_InvaderDead
+                0.0f,   //EshipType_SnakeBody
+                0.0f,   //EshipType_SnakeBodyDead
+                0.0f,   //EshipType_SnakeTail
+                0.0f,   //EshipType_FlockBossArmSegment
+                0.0f,   //EshipType_Mine
+                0.0f,   //EshipType_Missile
+                0.0f,   //EshipType_Disc
+                0.0f    //EshipType_WingmanMissile
             };
 
             #endregion
@@ -957,26 +957,26 @@ namespace Beat_Hazard_XNA
             if (game.online == true && game.onlineMgr.isHost() == false)
                 return;
 
-            // Each ship type's drop chance is doubled before the roll. A Small ship at 0.3 drops
+            // Each ship type's drop chance is doubled before the roll. A big asteroid at 0.3 drops
             // on 60% of kills, and types at 0.5 or more always drop. A 0.0 entry only drops when
             // NextDouble returns exactly 0.
             if ((float)(game.rand.NextDouble()) > shipDropProb[(int)shipType]*2)
                 return;
 
             int val;
-            float pickup;
+            float roll;
             // Rejection sampling: draw a type and a roll, and retry until a type passes its weight
             // and every rule below. The plain multiplier type is never rejected, so the loop ends.
             while (true)
             {
                 // This one roll both picks the forced-pow branch (roll above 0.3) and is tested
                 // against the type's weight below.
-                pickup = (float)game.rand.NextDouble();
+                roll = (float)game.rand.NextDouble();
                 // While the weaker player has at most one pow pickup and the field is empty, about
                 // 70% of drops are forced to type 10, the powPickup slot.
-                if (getMinPowPickups() <= 1 && numActivePickups() == 0 && pickup > 0.3f)
+                if (getMinPowPickups() <= 1 && numActivePickups() == 0 && roll > 0.3f)
                 {
-                    val = 10;
+                    val = (int)Enums.EpickupType.EpickupType_powPickup;
                 }
                 else
                 {
@@ -990,7 +990,7 @@ namespace Beat_Hazard_XNA
                 float prob = pickupRelativeProb[val];
 
                 // The forced type 10 has weight 1.0, so its acceptance is certain.
-                if (prob > pickup)
+                if (prob > roll)
                 {
                     // Outside ultra mode the three powerups and the score pickups are rejected and
                     // a new draw is made.
@@ -1012,14 +1012,14 @@ namespace Beat_Hazard_XNA
                     }
 
                     //other maxes
-                    if (val == 10)
+                    if (val == (int)Enums.EpickupType.EpickupType_powPickup)
                     {
                         // Pow pickups only drop while at least one player is below the maximum,
                         // since getMinPowPickups covers both players in head-to-head.
                         if (getMinPowPickups() == Enums.MaxPowPickups)
                             continue;
                     }
-                    if (val == 11)
+                    if (val == (int)Enums.EpickupType.EpickupType_volPickup)
                     {
                         if (getMinVolPickups() == Enums.MaxVolPickups)
                             continue;
