@@ -480,7 +480,7 @@ namespace Beat_Hazard_XNA
         public void draw()
         {
 		    // The background is drawn first, so the menu is painted on top of it.
-		    game.pressStartUI.drawAllCoolShit();
+		    game.pressStartUI.drawSpectrumBands();
             menu.draw();
         }
     }

@@ -259,13 +259,13 @@ namespace Beat_Hazard_XNA
 			// velocity is scaled by it twice.
 			vel.X *= game.frameComp;
 			vel.Y *= game.frameComp;
-			int num2 = 2;
-			num2 += (int)(size / 4f);
-			if (num2 > 10)
+			int numDebris = 2;
+			numDebris += (int)(size / 4f);
+			if (numDebris > 10)
 			{
-				num2 = 10;
+				numDebris = 10;
 			}
-			for (int i = 0; i < num2; i++)
+			for (int i = 0; i < numDebris; i++)
 			{
 				vector.X = pos.X + (float)(game.rand.NextDouble() * (double)size) - size * 0.5f;
 				vector.Y = pos.Y + (float)(game.rand.NextDouble() * (double)size) - size * 0.5f;

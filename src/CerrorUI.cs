@@ -94,7 +94,7 @@ namespace Beat_Hazard_XNA
         }
         public void draw()
         {
-            game.pressStartUI.drawAllCoolShit();
+            game.pressStartUI.drawSpectrumBands();
         }
     }
 }

@@ -134,7 +134,7 @@ namespace Beat_Hazard_XNA
 
         public void draw()
         {
-            game.pressStartUI.drawAllCoolShit();
+            game.pressStartUI.drawSpectrumBands();
         }
     }
 }

@@ -128,7 +128,7 @@ namespace Beat_Hazard_XNA
         }
         public void draw()
         {
-            game.pressStartUI.drawAllCoolShit();
+            game.pressStartUI.drawSpectrumBands();
 
             // draw online warning thingy
             if (onlineTimer < 10)

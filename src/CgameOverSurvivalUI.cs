@@ -148,7 +148,7 @@ namespace Beat_Hazard_XNA
 
         public void draw()
         {
-            game.pressStartUI.drawAllCoolShit();
+            game.pressStartUI.drawSpectrumBands();
             // The warning appears only for the last 10 of the 15 seconds, with whole seconds left
             // shown. Offline the timer stays at 15, so the warning never shows.
             if (onlineTimer < 10.0f)

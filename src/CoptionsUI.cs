@@ -369,10 +369,10 @@ namespace Beat_Hazard_XNA
 		/// </summary>
 		public void process()
 		{
-            int loopi = 6;
+            int numRows = 6;
             if (game.goldShipUnlocked)
             {
-                loopi = 7;
+                numRows = 7;
             }
 
             bool somethingChanged = false;
@@ -396,15 +396,15 @@ namespace Beat_Hazard_XNA
 			{
 				if (game.inputMgr.input[0].isDownPressed())
 				{
-                    // loopi is 6, or 7 once the gold ship is unlocked, so the rows cycle 0..5 or
+                    // numRows is 6, or 7 once the gold ship is unlocked, so the rows cycle 0..5 or
                     // 0..6 and the later indices cannot be reached.
-                    currMenu = (currMenu + 1) % loopi;
+                    currMenu = (currMenu + 1) % numRows;
 					somethingChanged = true;
 				}
 
 				if (game.inputMgr.input[0].isUpPressed())
 				{
-                    currMenu = (currMenu + (loopi - 1)) % loopi;
+                    currMenu = (currMenu + (numRows - 1)) % numRows;
 					somethingChanged = true;
 				}
 

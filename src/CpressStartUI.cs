@@ -360,11 +360,11 @@ namespace Beat_Hazard_XNA
 
             pos.X = 0;
             pos.Y = 200f;
-            drawCoolShit(pos, scale, true);
+            drawSpectrumBand(pos, scale, true);
 
             pos.X = 0;
             pos.Y = 500f;
-            drawCoolShit(pos, scale, false);
+            drawSpectrumBand(pos, scale, false);
 
             if (!visOn)
             {
@@ -408,7 +408,7 @@ namespace Beat_Hazard_XNA
         /// <summary>
         /// Same bands as draw, but placed 50 px inside the top and bottom safe edges.
         /// </summary>
-        public void drawAllCoolShit()
+        public void drawSpectrumBands()
         {
             Vector2 pos = Vector2.Zero;
             Vector2 scale = Vector2.Zero;
@@ -417,11 +417,11 @@ namespace Beat_Hazard_XNA
 
             pos.X = 0;
             pos.Y = game.safeY + 50f;
-            drawCoolShit(pos, scale, true);
+            drawSpectrumBand(pos, scale, true);
 
             pos.X = 0;
             pos.Y = game.height - (game.safeY + 50f);
-            drawCoolShit(pos, scale, false);
+            drawSpectrumBand(pos, scale, false);
         }
 
 
@@ -497,7 +497,7 @@ namespace Beat_Hazard_XNA
         /// width of 1280 gives 2.5 px per step and bars 1.5 px wide. invert makes the bars grow
         /// upwards instead of downwards.
         /// </summary>
-        private void drawCoolShit(Vector2 pos, Vector2 scale, bool invert)
+        private void drawSpectrumBand(Vector2 pos, Vector2 scale, bool invert)
         {
             // Nothing is drawn or spawned while the menu intensity is zero.
             if (game.menuIntensity == 0f) return;

@@ -82,7 +82,7 @@ namespace Beat_Hazard_XNA
             off.X = game.width2;
             off.Y = game.height2;
 
-            game.pressStartUI.drawAllCoolShit();
+            game.pressStartUI.drawSpectrumBands();
 
             off.Y += 50;
             game.spriteDraw(game.buttonBarUI.getXboxA(), off, Game1.Color_White, 0, 0.5f, false, Enums.Esprite.Esprite_NumTypes);

@@ -390,7 +390,7 @@ public class CrankUI
 
 
 
-      game.pressStartUI.drawAllCoolShit();
+      game.pressStartUI.drawSpectrumBands();
 
       // The countdown banner only shows in the last 10 of the 15 seconds, and it always does so
       // offline too, because onlineTimer stays at 15 offline.

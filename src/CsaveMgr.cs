@@ -247,7 +247,7 @@ namespace Beat_Hazard_XNA
 
                 game.perkMgr.unlock(0, eperk, ReadBool(file));
                 // A level of -1 is what trial-mode saves write for every perk.
-                int lbought = (int)ReadInt(file);
+                int lbought = ReadInt(file);
                 game.perkMgr.setLevelBought(0, eperk, lbought);
                 game.perkMgr.enablePerk(0, eperk, ReadBool(file));
             }
@@ -395,16 +395,16 @@ namespace Beat_Hazard_XNA
         void DoLoadSongSaveFromStorageDevice(BinaryReader file, Stream s)
         {
             saveToSteam = false;
-            saveRand = (int)0;
+            saveRand = 0;
             SsaveGameData sg = new SsaveGameData();
             game.playerMgr.clearSaveSongs();
 
             // A corrupt or negative count yields no records for a negative value, or throws at end
             // of stream for an oversized one; that exception is caught by the caller.
-            int ssl = (int)ReadInt(file);
+            int numSongSaves = ReadInt(file);
 
-            game.debugMsg("Loading game: SongSave = " + ssl);
-            for (int i = 0; i < (int)ssl; i++)
+            game.debugMsg("Loading game: SongSave = " + numSongSaves);
+            for (int i = 0; i < numSongSaves; i++)
             {
                 sg.mediaIdx = ReadInt(file);
                 sg.songSource = (Enums.SongSource)ReadInt(file);
@@ -434,7 +434,7 @@ namespace Beat_Hazard_XNA
         void DoSaveSongSaveToStorageDevice(BinaryWriter file, Stream s)
         {
             saveToSteam = false;
-            saveRand = (int)0;
+            saveRand = 0;
 
             int n = game.playerMgr.getNumSongSaves();
             // The saved song count is capped at 50000; sorting by score first makes the first
