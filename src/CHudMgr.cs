@@ -432,14 +432,14 @@ namespace Beat_Hazard_XNA
             if (game.survivalMode)
             {
                 col = Microsoft.Xna.Framework.Color.White;
-                col.A = (byte)((float)(txtAlpha) * 255);
+                col.A = (byte)(txtAlpha * 255);
 
                 if (text)
                     game.drawString(game.strings.TIME, pos, 0, col, txtSize, false, false, false, false, false);
 
                 pos.Y += 30;
 
-                col.A = (byte)((float)(txtAlpha) * 255);
+                col.A = (byte)(txtAlpha * 255);
                 if (text)
                 {
                     game.convertTimeToString(game.gameMgr.survivalModeTimer, out myString, Enums.MaxFilename, true);
@@ -452,13 +452,13 @@ namespace Beat_Hazard_XNA
             // SCORE
             pos.X = x;
             getHudCol(idx, out col);
-            col.A = (byte)((float)(txtAlpha) * 255);
+            col.A = (byte)(txtAlpha * 255);
             if (text)
                 game.drawString(game.strings.Score, pos, 0, col, txtSize, false, false, false, false, justified);
 
             pos.Y += 30;
 
-            col.A = (byte)((float)(txtAlpha) * 255);
+            col.A = (byte)(txtAlpha * 255);
             if (text)
             {
             int score = game.gameMgr.getCurrScore(idx);
@@ -470,13 +470,13 @@ namespace Beat_Hazard_XNA
             pos.Y += 45;
 
             // MULTIPLIER
-            col.A = (byte)((float)(txtAlpha) * 255);
+            col.A = (byte)(txtAlpha * 255);
             if (text)
                 game.drawString(game.strings.Multiplier, pos, 0, col, txtSize, false, false, false, false, justified);
 
             pos.Y += 30;
 
-            col.A = (byte)((float)(txtAlpha) * 255);
+            col.A = (byte)(txtAlpha * 255);
             if (text)
             {
             myString = "X" + game.multiplierMgr.getMultiplier(idx).ToString();
@@ -491,12 +491,12 @@ namespace Beat_Hazard_XNA
                 // LIVES
                 pos.Y += 45;
 
-                col.A = (byte)((float)(txtAlpha) * 255);
+                col.A = (byte)(txtAlpha * 255);
                 if (text)
                     game.drawString(game.strings.Lives, pos, 0, col, txtSize, false, false, false, false, justified);
 
                 pos.Y += 20;
-                col.A = (byte)((float)(txtAlpha) * 255);
+                col.A = (byte)(txtAlpha * 255);
 
                 // draw our lives
                 pos.X += (10 * sideDir);
@@ -511,14 +511,14 @@ namespace Beat_Hazard_XNA
             pos.X = x;
             pos.Y += 40;
 
-            col.A = (byte)((float)(txtAlpha) * 255);
+            col.A = (byte)(txtAlpha * 255);
             if (text)
                 game.drawString(game.strings.SuperBombs, pos, 0, col, txtSize, false, false, false, false, justified);
 
             pos.Y += 20;
 
             pos.X += (10 * sideDir);
-            col.A = (byte)((float)(txtAlpha) * 255);
+            col.A = (byte)(txtAlpha * 255);
             n = 0;
             // Super bombs wrap every 6 pips onto a new row 20 pixels lower. Example: 8 bombs give
             // a row of 6 and a row of 2.
@@ -545,7 +545,7 @@ namespace Beat_Hazard_XNA
                     pos.X = x;
                     pos.Y += 30;
 
-                    col.A = (byte)((float)(txtAlpha) * 255);
+                    col.A = (byte)(txtAlpha * 255);
                     game.drawString(game.strings.Cash, pos, 0, col, txtSize, false, false, false, false, justified);
 
                     pos.Y += 25;
@@ -703,7 +703,7 @@ namespace Beat_Hazard_XNA
             pos.Y = 16 + game.safeY;
 
             Microsoft.Xna.Framework.Color col = Microsoft.Xna.Framework.Color.White;
-            col.A = (byte)((float)(txtAlpha) * 255);
+            col.A = (byte)(txtAlpha * 255);
             game.drawString(mainString, pos, 0, col, txtSize, false, false, false, false, false);
 
             // Chill and head-to-head have no record line under the title.
@@ -808,7 +808,7 @@ namespace Beat_Hazard_XNA
 
             pos.X = game.safeX;
             pos.Y = powVolHeight - 20;
-            col.A = (byte)((float)(txtAlpha) * 255 + 20);
+            col.A = (byte)(txtAlpha * 255 + 20);
             if (text)
                 game.drawString(game.strings.Volume, pos, 0, col, txtSize, false, false, false, false, false);
 
@@ -822,7 +822,7 @@ namespace Beat_Hazard_XNA
                 game.sysSpriteDraw(game.spriteMgr.getSprite(Enums.Esprite.Esprite_whitePixel), pos, col, 0, size);
 
             pos.Y = powVolHeight - 20;
-            col.A = (byte)((float)(txtAlpha) * 255  + 20);
+            col.A = (byte)(txtAlpha * 255  + 20);
             if (text) {
                 pos.X = game.width - game.safeX;
                 // Right-aligns the label by subtracting its measured width from the right margin.
@@ -955,7 +955,7 @@ namespace Beat_Hazard_XNA
 
             pos.X = game.safeX;
             pos.Y = powVolHeight - 20 + 15;
-            col.A = (byte)((float)(txtAlpha) * 255 + 20);
+            col.A = (byte)(txtAlpha * 255 + 20);
             if (text)
                 game.drawString(game.strings.Volume, pos, 0, col, 0.4f, false, false, false, false, false);
 
@@ -1012,7 +1012,7 @@ namespace Beat_Hazard_XNA
 
             pos.X = game.safeX;
             pos.Y = powVolHeight - 50 + 15;
-            col.A = (byte)((float)(txtAlpha) * 255 + 20);
+            col.A = (byte)(txtAlpha * 255 + 20);
             if (text)
                 game.drawString(game.strings.WeaponPower, pos, 0, col, 0.4f, false, false, false, false, false);
 
@@ -1029,7 +1029,7 @@ namespace Beat_Hazard_XNA
                 game.sysSpriteDraw(game.spriteMgr.getSprite(Enums.Esprite.Esprite_whitePixel), pos, col, 0, size);
 
             pos.Y = powVolHeight - 50 + 15;
-            col.A = (byte)((float)(txtAlpha) * 255 + 20);
+            col.A = (byte)(txtAlpha * 255 + 20);
             if (text) {
                 pos.X = game.width - game.safeX;
                 pos.X -= game.font.MeasureString(game.strings.WeaponPower, 0.4f * game.fontScale);
@@ -1084,7 +1084,7 @@ namespace Beat_Hazard_XNA
                 game.sysSpriteDraw(game.spriteMgr.getSprite(Enums.Esprite.Esprite_whitePixel), pos, col, 0, size);
 
             pos.Y = powVolHeight - 20 + 15;
-            col.A = (byte)((float)(txtAlpha) * 255 + 20);
+            col.A = (byte)(txtAlpha * 255 + 20);
             if (text)
             {
                 pos.X = game.width - game.safeX;
@@ -1411,7 +1411,7 @@ namespace Beat_Hazard_XNA
             pos.Y = 16 + game.safeY;
 
             Microsoft.Xna.Framework.Color col = Microsoft.Xna.Framework.Color.White;
-            col.A = (byte)((float)(txtAlpha) * 255);
+            col.A = (byte)(txtAlpha * 255);
 
             // draw the wave
             pos.X = game.width / 2f;

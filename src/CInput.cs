@@ -661,8 +661,8 @@ namespace Beat_Hazard_XNA
 
                 // Relative mode: adds the cursor's offset from the recentre point, which is 50
                 // pixels above the screen middle, then warps the cursor back there.
-                mousePosX = mousePosX + mouseX - (float)(game.width2 );
-                mousePosY = mousePosY + mouseY - (float)((game.height2-50f) ); // on this current mouse mode, the mouse-y position is biased towards the bottom of the screen, so adjust for that
+                mousePosX = mousePosX + mouseX - game.width2;
+                mousePosY = mousePosY + mouseY - (game.height2-50f); // on this current mouse mode, the mouse-y position is biased towards the bottom of the screen, so adjust for that
 
                 Mouse.SetPosition((int)(game.width2), (int)((game.height2-50f)));
 

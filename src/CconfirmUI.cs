@@ -70,7 +70,7 @@ namespace Beat_Hazard_XNA
             this.menu.process();
             // Input is ignored for the first half second so the button press that opened the
             // dialog can't also answer it.
-            if ((double)this.timer < 0.5)
+            if (this.timer < 0.5f)
             {
                 return;
             }

@@ -649,7 +649,7 @@ namespace Beat_Hazard_XNA {
             return this.cachedMediaState == MediaState.Stopped;
         }
         public float getTrackDuration() {
-            return (float)currentSong.fduration;
+            return currentSong.fduration;
         }
 
         public void getTags(CsongSave ss, ref STag tag) {

@@ -28,13 +28,13 @@ namespace Beat_Hazard_XNA
         }
         public void draw()
         {
-            if ((double)this.timer <= 0.0)
+            if (this.timer <= 0f)
             {
                 return;
             }
             // Timer counts down from 5.4 set by newSong; the banner shows only between 5 and 0, so
             // the first 0.4 s is a hidden delay.
-            if ((double)this.timer > 5.0)
+            if (this.timer > 5f)
             {
                 return;
             }
@@ -58,11 +58,11 @@ namespace Beat_Hazard_XNA
             pos.Y = -50f;
             // Slides in over timer 5 to 4.5 and out over the last 0.5 s, moving 50 + safeY pixels;
             // it rests at y = safeY.
-            if ((double)this.timer > 4.5)
+            if (this.timer > 4.5f)
             {
                 pos.Y += 50f + (float)this.game.safeY - (this.timer - 4.5f) * 2f * (50f + (float)this.game.safeY);
             }
-            else if ((double)this.timer < 0.5)
+            else if (this.timer < 0.5f)
             {
                 pos.Y += this.timer * 2f * (50f + (float)this.game.safeY);
             }
@@ -90,7 +90,7 @@ namespace Beat_Hazard_XNA
             pos.Y += 30f;
             // A fully completed track shows the icon for its difficulty; the icon table is offset
             // by one since slot 0 is the unfinished icon.
-            if ((double)songSave.percentComplete == 1.0)
+            if (songSave.percentComplete == 1f)
             {
                 this.game.sysSpriteDraw(this.game.iconFile[(int)(songSave.difficulty + 1)], pos, color, 0f, 1f);
             }
@@ -116,7 +116,7 @@ namespace Beat_Hazard_XNA
                 (int)(songSave.percentComplete * 100f)
             });
             text = text + "% (" + this.game.gameMgr.getDifficultyString(songSave.difficulty) + ")";
-            if ((double)songSave.percentComplete == 1.0)
+            if (songSave.percentComplete == 1f)
             {
                 color = this.game.colGreen;
             }
@@ -157,7 +157,7 @@ namespace Beat_Hazard_XNA
         }
         public bool isOn()
         {
-            return (double)this.timer > 0.0;
+            return this.timer > 0f;
         }
     }
 }

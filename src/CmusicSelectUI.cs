@@ -488,7 +488,7 @@ namespace Beat_Hazard_XNA
                     int idx = this.trackMenu.getSelectedItem().getVal();
                     game.music.setCurrSong(game.playerMgr.getSongSave(idx), 0, 0.0f);
                     game.music.playSong();
-                    game.music.setMusicVolume((float)game.masterVolume);
+                    game.music.setMusicVolume(game.masterVolume);
                 }
             }
             else

@@ -469,15 +469,15 @@ namespace Beat_Hazard_XNA
                 if (volMenu.getActive() && (volMenu.getSelectIdx() != volCurrSel))
                 {
                     // The index maps to volume in tenths; for example, index 7 gives 0.7.
-                    newVolVolume = (float)(volMenu.getSelectIdx() * 0.1f);
+                    newVolVolume = volMenu.getSelectIdx() * 0.1f;
                     volCurrSel = volMenu.getSelectIdx();
-                    game.masterVolume = (float)(newVolVolume);
+                    game.masterVolume = newVolVolume;
                     game.music.setMusicVolume(newVolVolume);
                 }
 
                 if (sfxMenu.getActive() && (sfxMenu.getSelectIdx() != sfxCurrSel))
                 {
-                    newSfxVolume = (float)(sfxMenu.getSelectIdx() * 0.1f);
+                    newSfxVolume = sfxMenu.getSelectIdx() * 0.1f;
                     game.sfxVolume = newSfxVolume;
                     sfxCurrSel = sfxMenu.getSelectIdx();
                 }

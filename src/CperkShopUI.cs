@@ -376,7 +376,7 @@ namespace Beat_Hazard_XNA
 			// With no unlocked perks, only a hint is drawn.
 			if (this.menu.getNumItems() <= 0)
 			{
-				Vector2 position2 = new Vector2((float)this.game.width2, (float)this.game.height2);
+				Vector2 position2 = new Vector2(this.game.width2, this.game.height2);
 				this.game.drawString(this.game.strings.LevelupToUnlockPerks, position2, 0f, Game1.Color_Body, 0.7f, true, false, true, false, true);
 				return;
 			}

@@ -409,7 +409,7 @@ namespace Beat_Hazard_XNA
                 // once.
                 if (p != null)
                 {
-                    p.timer += reflectTime + (float)game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(idx), Enums.Eperk.Eperk_IncreaseReflectShieldPower);
+                    p.timer += reflectTime + game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(idx), Enums.Eperk.Eperk_IncreaseReflectShieldPower);
                     return;
                 }
             }
@@ -422,7 +422,7 @@ namespace Beat_Hazard_XNA
                 p = getPowerup(type);
                 if (p != null)
                 {
-                    p.timer += ultraBeamTime + (float) game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(idx), Enums.Eperk.Eperk_IncreaseUltraBeamPower);
+                    p.timer += ultraBeamTime + game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(idx), Enums.Eperk.Eperk_IncreaseUltraBeamPower);
                     return;
                 }
             }
@@ -442,7 +442,7 @@ namespace Beat_Hazard_XNA
             switch (type)
             {
                 case Enums.EpickupType.EpickupType_reflectFire:
-                    p.timer = reflectTime + (float) game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(idx), Enums.Eperk.Eperk_IncreaseReflectShieldPower);
+                    p.timer = reflectTime + game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(idx), Enums.Eperk.Eperk_IncreaseReflectShieldPower);
                     reflectActive = true;
                     break;
 
@@ -451,12 +451,12 @@ namespace Beat_Hazard_XNA
                     // itself lasts only about one second plus any perk bonus.
                     wingmanActiveTimer = 5f; //so that the HUD will show the cube....
 
-                    p.timer = wingmanTime + (float)game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(idx), Enums.Eperk.Eperk_IncreaseMicroMissilePower);
+                    p.timer = wingmanTime + game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(idx), Enums.Eperk.Eperk_IncreaseMicroMissilePower);
                     p.missileTimer = 0f;
                     break;
 
                 case Enums.EpickupType.EpickupType_ultraBeam:
-                    p.timer = ultraBeamTime + (float)game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(idx), Enums.Eperk.Eperk_IncreaseUltraBeamPower);
+                    p.timer = ultraBeamTime + game.perkMgr.getPerkBonus(game.perkMgr.getOnlineIdx(idx), Enums.Eperk.Eperk_IncreaseUltraBeamPower);
                     ultraBeamActive = true;
                     break;
 

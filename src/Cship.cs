@@ -412,7 +412,7 @@ namespace Beat_Hazard_XNA
             if (shipType == Enums.EshipType.EshipType_WingmanMissile)
             {
                 colFlare.R = 0;
-                colFlare.G = (byte)((float)255.0f * (0.0f + game.music.getSamplePower(70)));
+                colFlare.G = (byte)(255.0f * (0.0f + game.music.getSamplePower(70)));
                 colFlare.B = 255;
                 float scale = 1.5f + game.music.getSamplePower(70) * 3.0f; ;
                 colFlare.A = (byte)(40);

@@ -248,7 +248,7 @@ namespace Beat_Hazard_XNA
 			float alpha, ySpace, ySpace2;
 
 			titleY = game.safeY + 20;
-			x2 = (float)game.width2;
+			x2 = game.width2;
 			alpha = 0.2f;
 			ySpace = 60;
 			// The right column spaces rows by ySpace * ySpace2 = 72 pixels, while the left column
@@ -360,7 +360,7 @@ namespace Beat_Hazard_XNA
 			float cy, tx, alpha, ySpace;
 
 			cy = game.safeY + 20;
-			tx = (float)game.width2;
+			tx = game.width2;
 			alpha = 0.2f;
 			ySpace = 30;
 
@@ -428,7 +428,7 @@ namespace Beat_Hazard_XNA
 			float cy, tx, alpha, ySpace;
 
 			cy = game.safeY + 20;
-			tx = (float)game.width2;
+			tx = game.width2;
 			alpha = 0.2f;
 			ySpace = 30;
 
@@ -490,7 +490,7 @@ namespace Beat_Hazard_XNA
 			float cy, tx, alpha, ySpace;
 
 			cy = game.safeY + 20;
-			tx = (float)game.width2;
+			tx = game.width2;
 			alpha = 0.2f;
 			ySpace = 30;
 
@@ -640,7 +640,7 @@ namespace Beat_Hazard_XNA
 			float cy, tx, alpha, ySpace;
 
 			cy = game.safeY + 20;
-			tx = (float)game.width2;
+			tx = game.width2;
 			alpha = 0.2f;
 			ySpace = 30;
 
