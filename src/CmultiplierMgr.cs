@@ -694,8 +694,7 @@ namespace Beat_Hazard_XNA
                         return numVolPickups[1];
                     if (game.isPlayerDead(1))
                         return numVolPickups[0];
-                    int val = Math.Max(numVolPickups[0], numVolPickups[1]);
-                    return val;
+                    return Math.Max(numVolPickups[0], numVolPickups[1]);
                 }
                 else
                 {
@@ -716,8 +715,7 @@ namespace Beat_Hazard_XNA
                         return numVolPickups[1];
                     if (game.isPlayerDead(1))
                         return numVolPickups[0];
-                    int val = Math.Min(numVolPickups[0], numVolPickups[1]);
-                    return val;
+                    return Math.Min(numVolPickups[0], numVolPickups[1]);
                 }
                 else
                 {
@@ -747,8 +745,7 @@ namespace Beat_Hazard_XNA
                         return numPowPickups[1];
                     if (game.isPlayerDead(1))
                         return numPowPickups[0];
-                    int val = Math.Max(numPowPickups[0], numPowPickups[1]);
-                    return val;
+                    return Math.Max(numPowPickups[0], numPowPickups[1]);
                 }
                 else
                 {
@@ -769,8 +766,7 @@ namespace Beat_Hazard_XNA
                         return numPowPickups[1];
                     if (game.isPlayerDead(1))
                         return numPowPickups[0];
-                    int val = Math.Min(numPowPickups[0], numPowPickups[1]);
-                    return val;
+                    return Math.Min(numPowPickups[0], numPowPickups[1]);
                 }
                 else
                 {

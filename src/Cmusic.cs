@@ -528,9 +528,7 @@ namespace Beat_Hazard_XNA {
             if (isTrackStopped()) {
                 return 1;
             }
-            float duration = this.currDuration;
-            float played = this.timePlayed;
-            return (played / duration);
+            return this.timePlayed / this.currDuration;
         }
 
         public float getSongTimePlayedInSecs() {
@@ -541,9 +539,7 @@ namespace Beat_Hazard_XNA {
             if (isTrackStopped()) {
                 return 0;
             }
-            float duration = this.currDuration;
-            float played = this.timePlayed;
-            return 1 - (played / duration);
+            return 1 - (this.timePlayed / this.currDuration);
         }
 
         public bool songFinished() {

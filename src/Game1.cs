@@ -2695,12 +2695,11 @@ namespace Beat_Hazard_XNA
             {
                 return;
             }
-            string safeText = textIn;
             for (int i = 1; i < 50; i++)
             {
                 debugMsgList[i - 1] = debugMsgList[i];
             }
-            debugMsgList[49] = safeText;
+            debugMsgList[49] = textIn;
         }
 
         public void debugPacket(string textIn)
@@ -2709,12 +2708,11 @@ namespace Beat_Hazard_XNA
             {
                 return;
             }
-            string safeText = textIn;
             for (int i = 1; i < 50; i++)
             {
                 debugPacketList[i - 1] = debugPacketList[i];
             }
-            debugPacketList[49] = safeText;
+            debugPacketList[49] = textIn;
         }
 
         /// <summary>
