@@ -59,12 +59,12 @@ namespace Beat_Hazard_XNA
 			this.game.spotEffectMgr.doStampInEffect(this.game.strings.ACHIEVEMENTS, null, position, Game1.Color_Title, 0f, 1f, 0.2f, true, true);
 			float num2 = 50f;
 			ty += num2;
-			// The list assumes 42 achievements, indexed the same as achievementMgr.info.
-			string str = string.Format(this.game.strings.CompletedOutOf, this.game.achievementMgr.getNumComplete(), 42);
+			// The list is indexed the same as achievementMgr.info.
+			string str = string.Format(this.game.strings.CompletedOutOf, this.game.achievementMgr.getNumComplete(), (int)Enums.EAcType.EAcType_numTypes);
 			float delay = 0.2f + 0.1f;
 			position = new Vector2(num, ty);
 			this.game.spotEffectMgr.doStampInEffect(str, null, position, Game1.Color_Body, 0f, 0.7f, delay, true, false);
-			for (int i = 0; i < 42; i++)
+			for (int i = 0; i < (int)Enums.EAcType.EAcType_numTypes; i++)
 			{
 				if (this.game.achievementMgr.info[i].achieved)
 				{

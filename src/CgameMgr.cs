@@ -1632,10 +1632,10 @@ namespace Beat_Hazard_XNA
         {
             // Indices are EshipType values. chooseWaveTemplate accepts a template only when its
             // ship[0] is allowed here.
-            shipAllowed = new bool[34];
+            shipAllowed = new bool[(int)Enums.EshipType.EshipType_NumTypes];
             int i;
 
-            for (i = 0; i < 34; ++i)
+            for (i = 0; i < (int)Enums.EshipType.EshipType_NumTypes; ++i)
             {
                 shipAllowed[i] = false;
             }

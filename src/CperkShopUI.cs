@@ -34,8 +34,7 @@ namespace Beat_Hazard_XNA
 			this.iconMenu.clearMenuItems();
 			this.costMenu.clearMenuItems();
 			this.iconMenu.setDrawBGIcon(true);
-			// The loop assumes 23 perk values starting at zero.
-			for (int i = 0; i < 23; i++)
+			for (int i = 0; i < (int)Enums.Eperk.Eperk_NumTypes; i++)
 			{
 				Enums.Eperk eperk = (Enums.Eperk)i;
 				string str = this.game.perkMgr.getPerkTitle(eperk);
@@ -232,17 +231,16 @@ namespace Beat_Hazard_XNA
 			this.currSelection = -1;
 			this.saveGame = false;
 			this.slotsUsed = 0;
-			for (int i = 0; i < 23; i++)
+			for (int i = 0; i < (int)Enums.Eperk.Eperk_NumTypes; i++)
 			{
 				if (this.game.perkMgr.isEnabled(0, (Enums.Eperk)i, false, false))
 				{
 					this.slotsUsed++;
 				}
 			}
-			// The unlock-all achievement is granted only when every one of the 23 perks is
-			// unlocked.
+			// The unlock-all achievement is granted only when every perk is unlocked.
 			bool allUnlocked = true;
-			for (int j = 0; j < 23; j++)
+			for (int j = 0; j < (int)Enums.Eperk.Eperk_NumTypes; j++)
 			{
 				if (!this.game.perkMgr.isUnlocked(0, (Enums.Eperk)j, false))
 				{
@@ -320,7 +318,7 @@ namespace Beat_Hazard_XNA
 				// drift from the real enabled set.
 				this.slotsUsed = 0;
 				val = 0;
-				while (val < 23)
+				while (val < (int)Enums.Eperk.Eperk_NumTypes)
 				{
 					if (this.game.perkMgr.isEnabled(0, (Enums.Eperk)val, false, false))
 					{

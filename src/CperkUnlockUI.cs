@@ -31,8 +31,7 @@ namespace Beat_Hazard_XNA
             menu.clearMenuItems();
             iconMenu.clearMenuItems();
             iconMenu.setDrawBGIcon(true);
-            // 23 is the perk count assumed here and in the all-unlocked check below.
-            for (i = 0; i < 23; i++)
+            for (i = 0; i < (int)Enums.Eperk.Eperk_NumTypes; i++)
             {
                 p = (Enums.Eperk)i;
                 if (game.perkMgr.isUltraOnly(p) && !game.ultra)
@@ -159,7 +158,7 @@ namespace Beat_Hazard_XNA
                 if (onlineTimer <= 0)
                 {
                     //pick one
-                    for (idx = 0; idx < 23; idx++)
+                    for (idx = 0; idx < (int)Enums.Eperk.Eperk_NumTypes; idx++)
                     {
                         if (!game.perkMgr.isUnlocked(0, (Enums.Eperk)idx) &&
                             game.perkMgr.canBeUnlocked(0, (Enums.Eperk)idx) &&
@@ -191,7 +190,7 @@ namespace Beat_Hazard_XNA
                 game.perkMgr.decNumUnlocks();
                 game.perkMgr.unlock(0, (Enums.Eperk)idx, true);
                 bool all = true;
-                for (int i2 = 0; i2 < 23; i2++)
+                for (int i2 = 0; i2 < (int)Enums.Eperk.Eperk_NumTypes; i2++)
                 {
                     if (!game.perkMgr.isUnlocked(0, (Enums.Eperk)i2))
                     {

@@ -112,7 +112,7 @@ namespace Beat_Hazard_XNA
 
             // Fixed size catalogue. Entries are filled in order, and loadContent assigns sprites
             // by the same running index, so both lists must keep the same order and count.
-            element = new SshipElement[51];     
+            element = new SshipElement[(int)Enums.EshipElement.EshipElement_NumTypes];     
 
             i = 0;
             element[i] = new SshipElement();
@@ -753,7 +753,7 @@ namespace Beat_Hazard_XNA
 
         /// <summary>
         /// Assigns sprites by position in the element array. If the count reaches anything other
-        /// than 51 the game reports an error.
+        /// than EshipElement_NumTypes the game reports an error.
         /// </summary>
         public void loadContent()
         {
@@ -810,7 +810,7 @@ namespace Beat_Hazard_XNA
             element[i++].esprite = Enums.Esprite.Esprite_Line;
             element[i++].esprite = Enums.Esprite.Esprite_GoldBody;
 
-            if (i != 51)
+            if (i != (int)Enums.EshipElement.EshipElement_NumTypes)
             {
                 game.error("Missing sprite");
             }

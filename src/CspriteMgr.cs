@@ -23,7 +23,7 @@ namespace Beat_Hazard_XNA
         /// <summary>
         /// This table's order defines the sprite indices. Entry N becomes sprite[N] and must line
         /// up with Enums.Esprite value N, so entries can only be appended or reordered together
-        /// with that enum. There are 76 entries, which matches the hard-coded count in loadContent.
+        /// with that enum. There are Esprite_NumTypes (76) entries, the count loadContent loads.
         /// </summary>
         static SspriteInfo[] spriteInfo = new SspriteInfo[]
             {
@@ -191,17 +191,17 @@ namespace Beat_Hazard_XNA
                 }
 
             // Create the main sprite sheet.
-            sprite      = new hgeSprite[76];
+            sprite      = new hgeSprite[(int)Enums.Esprite.Esprite_NumTypes];
 
             // Every sheet sprite shares this one texture. Each sprite only records its own
             // sub-rectangle of it.
             spriteSheetTex = game.Content.Load<Texture2D>("sheet/spriteSheet");
 
             // Iterate through all the sprites in the game.
-            for (int idx = 0; idx < 76; idx++)
+            for (int idx = 0; idx < (int)Enums.Esprite.Esprite_NumTypes; idx++)
                 {
-                // The loop bound of 76 must equal spriteInfo.Length and the size of the sprite
-                // array. Adding a table entry without raising both leaves the new entry unloaded.
+                // The loop bound must equal spriteInfo.Length. Adding a table entry without a new
+                // Esprite value leaves the new entry unloaded.
                 SspriteInfo spriteInfoStruct = spriteInfo[idx];
                 // The indexer throws KeyNotFoundException if the sheet file has no entry for this
                 // filename. A missing sprite therefore stops loading instead of producing a blank

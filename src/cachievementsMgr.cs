@@ -101,16 +101,15 @@ namespace Beat_Hazard_XNA
         }
 
         /// <summary>
-        /// Loads 42 sprite pairs named "ach01".."ach42", plus "ach01x".."ach42x" for the locked
-        /// look. Index i uses number i + 1, zero-padded below 10, so EAcType_numTypes must be at
-        /// least 42.
+        /// Loads a sprite pair per achievement, "ach01".."ach42" plus "ach01x".."ach42x" for the
+        /// locked look. Index i uses number i + 1, zero-padded below 10.
         /// </summary>
         public bool LoadContent()
         {
             //
             // Load all achievement sprites
             // 
-            for (int i = 0; i < 42; i++)
+            for (int i = 0; i < (int)Enums.EAcType.EAcType_numTypes; i++)
             {
                 if (i + 1 < 10)
                 {
