@@ -312,14 +312,14 @@ namespace Beat_Hazard_XNA
 			vel.Y *= 0.992f;
 			vel = Vector2.Transform(vel, Matrix.CreateRotationZ((float)game.rand.NextDouble() - 0.5f));
 			rot += game.music.getSamplePower(soundIdx);
-			// Keeps rot within 0..2π; 6.28318548f is 2π as a float.
+			// Keeps rot within 0..2π.
 			if ((double)rot > System.Math.PI * 2.0)
 			{
-				rot -= 6.28318548f;
+				rot -= MathHelper.TwoPi;
 			}
 			if (rot < 0f)
 			{
-				rot += 6.28318548f;
+				rot += MathHelper.TwoPi;
 			}
 		}
 
@@ -357,11 +357,11 @@ namespace Beat_Hazard_XNA
 			rot += 0.05f;
 			if ((double)rot > System.Math.PI * 2.0)
 			{
-				rot -= 6.28318548f;
+				rot -= MathHelper.TwoPi;
 			}
 			if (rot < 0f)
 			{
-				rot += 6.28318548f;
+				rot += MathHelper.TwoPi;
 			}
 		}
 
@@ -414,11 +414,11 @@ namespace Beat_Hazard_XNA
 			rot += rotRate;
 			if ((double)rot > System.Math.PI * 2.0)
 			{
-				rot -= 6.28318548f;
+				rot -= MathHelper.TwoPi;
 			}
 			if (rot < 0f)
 			{
-				rot += 6.28318548f;
+				rot += MathHelper.TwoPi;
 			}
 		}
 
@@ -433,11 +433,11 @@ namespace Beat_Hazard_XNA
 			rot += 0.05f;
 			if ((double)rot > System.Math.PI * 2.0)
 			{
-				rot -= 6.28318548f;
+				rot -= MathHelper.TwoPi;
 			}
 			if (rot < 0f)
 			{
-				rot += 6.28318548f;
+				rot += MathHelper.TwoPi;
 			}
 		}
 	}

@@ -175,11 +175,11 @@ namespace Beat_Hazard_XNA
                 hazardAng += game.music.getSamplePower(50) * 0.2f;
 
                 game.missileMgr.fireMissile(EMissleType.EMissleType_Beam, pos2, hazardAng, 0, 1f);
-                game.missileMgr.fireMissile(EMissleType.EMissleType_Beam, pos2, hazardAng + 3.1415927f, 0, 1f);
+                game.missileMgr.fireMissile(EMissleType.EMissleType_Beam, pos2, hazardAng + MathHelper.Pi, 0, 1f);
 
                 pos2.X = game.width - pos2.X;
                 game.missileMgr.fireMissile(EMissleType.EMissleType_Beam, pos2, -hazardAng, 0, 1f);
-                game.missileMgr.fireMissile(EMissleType.EMissleType_Beam, pos2, -hazardAng + 3.1415927f, 0, 1f);
+                game.missileMgr.fireMissile(EMissleType.EMissleType_Beam, pos2, -hazardAng + MathHelper.Pi, 0, 1f);
             }
 
 
@@ -584,7 +584,7 @@ namespace Beat_Hazard_XNA
                     if (game.rand.NextDouble() < game.currIntensity * 0.025f)
                     {
                         game.effectMgr.thrustExplo(polar, 0f);
-                        game.effectMgr.thrustExplo(polar, 3.1415927f);
+                        game.effectMgr.thrustExplo(polar, MathHelper.Pi);
                     }
                     if (game.rand.NextDouble() < game.currIntensity * 0.08f)
                     {

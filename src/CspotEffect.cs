@@ -383,11 +383,11 @@ namespace Beat_Hazard_XNA
                 theta = this.rot;
                 if (i % 2 == 1)
                 {
-                    theta += 1.57079637f;
+                    theta += MathHelper.PiOver2;
                 }
                 else
                 {
-                    theta -= 1.57079637f;
+                    theta -= MathHelper.PiOver2;
                 }
                 theta += (float)(this.game.rand.NextDouble() - 0.5) * 1f;
                 vector.X = this.pos.X - 500f + (float)(randAngle * 2);
