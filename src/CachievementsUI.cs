@@ -139,12 +139,12 @@ namespace Beat_Hazard_XNA
 				}
 				else if (i == 16 && !this.game.achievementMgr.info[i].achieved)
 				{
-					this.game.convertTimeToString((float)this.game.statsMgr.getTimePlayed(), out str2, 255, true);
+					this.game.convertTimeToString((float)this.game.statsMgr.getTimePlayed(), out str2, Enums.MaxFilename, true);
 					str2 = this.game.achievementMgr.info[i].subTitle + "   ( " + str2 + " )";
 				}
 				else if (i == 15 && !this.game.achievementMgr.info[i].achieved)
 				{
-					this.game.convertTimeToString((float)this.game.statsMgr.getTimePlayed(), out str2, 255, true);
+					this.game.convertTimeToString((float)this.game.statsMgr.getTimePlayed(), out str2, Enums.MaxFilename, true);
 					str2 = this.game.achievementMgr.info[i].subTitle + "   ( " + str2 + " )";
 				}
 				else if (i == 19 && !this.game.achievementMgr.info[i].achieved)
@@ -170,7 +170,7 @@ namespace Beat_Hazard_XNA
 				}
 				else if (i == 17 && !this.game.achievementMgr.info[i].achieved)
 				{
-					this.game.convertTimeToString((float)this.game.statsMgr.getTimePlayed(), out str2, 255, true);
+					this.game.convertTimeToString((float)this.game.statsMgr.getTimePlayed(), out str2, Enums.MaxFilename, true);
 					str2 = this.game.achievementMgr.info[i].subTitle + "   ( " + str2 + " )";
 				}
 				else

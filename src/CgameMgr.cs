@@ -1639,12 +1639,12 @@ namespace Beat_Hazard_XNA
             {
                 shipAllowed[i] = false;
             }
-            shipAllowed[0] = true;
-            shipAllowed[3] = true;
-            shipAllowed[6] = true;
-            shipAllowed[7] = true;
-            shipAllowed[8] = true;
-            shipAllowed[9] = true;
+            shipAllowed[(int)Enums.EshipType.EshipType_AsteroidB] = true;
+            shipAllowed[(int)Enums.EshipType.EshipType_MagAsteroidB] = true;
+            shipAllowed[(int)Enums.EshipType.EshipType_FlockBlob] = true;
+            shipAllowed[(int)Enums.EshipType.EshipType_Scout] = true;
+            shipAllowed[(int)Enums.EshipType.EshipType_ArmedScout] = true;
+            shipAllowed[(int)Enums.EshipType.EshipType_Fighter] = true;
 
             int cnt = 0;
             int x;
@@ -1673,9 +1673,9 @@ namespace Beat_Hazard_XNA
             }
             if (!game.ultra)
             {
-                shipAllowed[3] = false;
-                shipAllowed[6] = false;
-                shipAllowed[10] = true;
+                shipAllowed[(int)Enums.EshipType.EshipType_MagAsteroidB] = false;
+                shipAllowed[(int)Enums.EshipType.EshipType_FlockBlob] = false;
+                shipAllowed[(int)Enums.EshipType.EshipType_BullDog] = true;
             }
 
             if (game.ultra)

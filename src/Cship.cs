@@ -2439,11 +2439,11 @@ namespace Beat_Hazard_XNA
 				float ang;
 				if ((i%2) != 0)
 				{
-					ang = (float)(0.5497787f+i*0.1f);
+					ang = 0.5497787f+i*0.1f;
 				}
 				else
 				{
-					ang = (float)(-0.5497787f -i*0.1f);
+					ang = -0.5497787f -i*0.1f;
 				}
 				int idx = game.shipMgr.createShip(Enums.EshipType.EshipType_Missile, false, (int)pos.X, (int)pos.Y, -1, this.rot+ang, game.rand.Next(2) == 0);
 				// Stop when no ship slot is free.
@@ -3088,8 +3088,8 @@ namespace Beat_Hazard_XNA
                 }
 				if (game.invadersMode)
 				{
-					vec.X = (float)(behAimPos.X - pos.X); 
-					vec.Y = (float)(behAimPos.Y - pos.Y);
+					vec.X = behAimPos.X - pos.X; 
+					vec.Y = behAimPos.Y - pos.Y;
 					pos.X += vec.X * 0.05f;
 					pos.Y += vec.Y * 0.05f;
 					vel.X = 0;
@@ -3097,8 +3097,8 @@ namespace Beat_Hazard_XNA
 				}
 				else
 				{
-					vec.X = (float)(behAimPos.X - pos.X); 
-					vec.Y = (float)(behAimPos.Y - pos.Y);                
+					vec.X = behAimPos.X - pos.X; 
+					vec.Y = behAimPos.Y - pos.Y;                
 					vec.X *= aimPull;
 					vec.Y *= aimPull;
 					vel.X += vec.X;
@@ -3205,13 +3205,13 @@ namespace Beat_Hazard_XNA
 			{
 				if (aimAtPlayer1)
 				{
-					vec.X = (float)(game.shipMgr.ship[1].getPos().X - pos.X); 
-					vec.Y = (float)(game.shipMgr.ship[1].getPos().Y - pos.Y);
+					vec.X = game.shipMgr.ship[1].getPos().X - pos.X; 
+					vec.Y = game.shipMgr.ship[1].getPos().Y - pos.Y;
 				}
 				else
 				{
-					vec.X = (float)(game.shipMgr.ship[0].getPos().X - pos.X); 
-					vec.Y = (float)(game.shipMgr.ship[0].getPos().Y - pos.Y);
+					vec.X = game.shipMgr.ship[0].getPos().X - pos.X; 
+					vec.Y = game.shipMgr.ship[0].getPos().Y - pos.Y;
 				}
 				float w = vec.Length();
 				// Magnetic pull falls off with the square of the distance and is capped at full
@@ -3279,19 +3279,19 @@ namespace Beat_Hazard_XNA
 			{
 				if ((game.coop)&&(aimAtPlayer1))
 				{
-					vec.X = (float)(game.shipMgr.ship[1].pos.X - pos.X);
-					vec.Y = (float)(game.shipMgr.ship[1].pos.Y - pos.Y);
+					vec.X = game.shipMgr.ship[1].pos.X - pos.X;
+					vec.Y = game.shipMgr.ship[1].pos.Y - pos.Y;
 				}
 				else
 				{
-					vec.X = (float)(game.shipMgr.ship[0].pos.X - pos.X);
-					vec.Y = (float)(game.shipMgr.ship[0].pos.Y - pos.Y);
+					vec.X = game.shipMgr.ship[0].pos.X - pos.X;
+					vec.Y = game.shipMgr.ship[0].pos.Y - pos.Y;
 				}
 
 				if (behFollowTheLeader && behFlyDownRot)
 				{
-					vec.X = (float)(behAimPos.X - pos.X);
-					vec.Y = (float)(behAimPos.Y - pos.Y);
+					vec.X = behAimPos.X - pos.X;
+					vec.Y = behAimPos.Y - pos.Y;
 				}
 
                 float q = (float)Math.Atan2(vec.Y, vec.X);
@@ -3357,12 +3357,12 @@ namespace Beat_Hazard_XNA
 			}
 			if (behFaceAimPos)
 			{
-				vec.X = (float)(behAimPos.X - pos.X);
-				vec.Y = (float)(behAimPos.Y - pos.Y);
+				vec.X = behAimPos.X - pos.X;
+				vec.Y = behAimPos.Y - pos.Y;
 				if (behFollowTheLeader && behFlyDownRot)
 				{
-					vec.X = (float)(behAimPos.X - pos.X);
-					vec.Y = (float)(behAimPos.Y - pos.Y);
+					vec.X = behAimPos.X - pos.X;
+					vec.Y = behAimPos.Y - pos.Y;
 				}
 
 				float l = (float)Math.Atan2(vec.Y, vec.X);
