@@ -67,11 +67,16 @@ namespace Game.Tests
             Hold(pad, 0);
         }
 
+        /// <summary>A private field of one of the game's screens or managers.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
         /// <summary>The texts of the stamps and notices on screen.</summary>
         public static string[] Texts(Game1 game)
         {
-            CspotEffect[] spots = (CspotEffect[])typeof(CspotEffectMgr).GetField("spotEffect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.spotEffectMgr);
-            return spots.Where(e => e.inUse && e.txt != null).Select(e => e.txt).ToArray();
+            return Field<CspotEffect[]>(game.spotEffectMgr, "spotEffect").Where(e => e.inUse && e.txt != null).Select(e => e.txt).ToArray();
         }
 
         /// <summary>Holds the buttons for a few frames, then lets go (the game acts on release).</summary>

@@ -2,7 +2,6 @@ extern alias MonoGame;
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Beat_Hazard_XNA;
 using Microsoft.Xna.Framework.GamerServices;
@@ -30,11 +29,6 @@ namespace Game.Tests
             Guide.SimulateTrialMode = true;
             GameHarness.Release(PlayerIndex.One);
             Environment.SetEnvironmentVariable("GAME_PC_MUSIC_DIR", null);
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
         static string MusicCopy()
@@ -112,7 +106,7 @@ namespace Game.Tests
         /// <summary>A on the main menu's item of this value.</summary>
         static void Choose(int val)
         {
-            Pick(Field<CUIMenu>(game.mainMenuUI, "mainMenu"), val);
+            Pick(GameHarness.Field<CUIMenu>(game.mainMenuUI, "mainMenu"), val);
             GameHarness.Press(game, Buttons.A);
         }
 
@@ -127,11 +121,11 @@ namespace Game.Tests
             MainMenu(false);
             Choose(0);
             Settle(game, M.EgameMode_Tutorial);
-            CUIMenuHoz pages = Field<CUIMenuHoz>(game.tutorialUI, "hozMenu");
+            CUIMenuHoz pages = GameHarness.Field<CUIMenuHoz>(game.tutorialUI, "hozMenu");
             Stick(game, 1, 0);
             GameHarness.Frames(game, 35);
             Stick(game, 1, 0);
-            Assert.Equal(5, Field<int>(game.tutorialUI, "page"));
+            Assert.Equal(5, GameHarness.Field<int>(game.tutorialUI, "page"));
             Stick(game, -1, 0);
             Assert.Equal(4, pages.getSelectedItem().getVal());
             GameHarness.Frames(game, 35);
@@ -230,7 +224,7 @@ namespace Game.Tests
             game.saveMgr.requestLoad();
             Choose(3);
             Settle(game, M.EgameMode_Stats);
-            CUIMenu menu = Field<CUIMenu>(game.statsUI, "menu");
+            CUIMenu menu = GameHarness.Field<CUIMenu>(game.statsUI, "menu");
             string[] rows = Enumerable.Range(0, menu.getNumItems()).Select(i => menu.getItem(i).getTxt() + "=" + menu.getItem(i).getSubTxt()).ToArray();
             Assert.Contains(game.strings.TotalPoints + "=1,234,567 " + game.strings.Pts, rows);
             Assert.Contains(game.strings.TotalTracksCleared + "=17", rows);
@@ -262,7 +256,7 @@ namespace Game.Tests
             Open(7, M.EgameMode_Credits, true);
             game.achievementMgr.info[visit].achieved = false;
             DateTime before = Saved();
-            CUIMenu menu = Field<CUIMenu>(game.creditsUI, "menu");
+            CUIMenu menu = GameHarness.Field<CUIMenu>(game.creditsUI, "menu");
             for (int n = 0; n < 30 && menu.getSelectedItem().getVal() != 71; n++)
                 Stick(game, 0, -1);
             GameHarness.Frames(game, 130);
@@ -328,7 +322,7 @@ namespace Game.Tests
             GameHarness.Frames(game, 40);
             Assert.Equal(M.EgameMode_MainMenu, game.gameMode);
             Assert.True(Guide.IsTrialMode && game.demoVersion);
-            Assert.Equal(10, Field<CUIMenu>(game.mainMenuUI, "mainMenu").getItem(0).getVal());
+            Assert.Equal(10, GameHarness.Field<CUIMenu>(game.mainMenuUI, "mainMenu").getItem(0).getVal());
         }
 
         /// <summary>Presses A on the exit screen after its delay; true when the game asked MonoGame to exit (cancelled here).</summary>
@@ -350,7 +344,7 @@ namespace Game.Tests
             Assert.Contains("WANT THE FULL VERSION? - GO ON!", Texts());
             GameHarness.Press(game, Buttons.X);
             Assert.Equal(M.EgameMode_Exit, game.gameMode);
-            CspotEffect[] effects = Field<CspotEffect[]>(game.spotEffectMgr, "spotEffect");
+            CspotEffect[] effects = GameHarness.Field<CspotEffect[]>(game.spotEffectMgr, "spotEffect");
             for (int i = 1; i < 4; i++)
             {
                 Assert.False(ExitPress());
@@ -405,11 +399,11 @@ namespace Game.Tests
         {
             Open(5, M.EgameMode_Indexing, false);
             game.playerMgr.clearSongs(Enums.SongSource.Xbox);
-            Pick(Field<CUIMenu>(game.indexingUI, "menu"), 3);
+            Pick(GameHarness.Field<CUIMenu>(game.indexingUI, "menu"), 3);
             GameHarness.Press(game, Buttons.A);
             GameHarness.Frames(game, 5);
-            Assert.Equal(2, Field<int>(game.indexingUI, "numXboxSongs"));
-            Assert.Equal(1, Field<int>(game.indexingUI, "numPCSongs"));
+            Assert.Equal(2, GameHarness.Field<int>(game.indexingUI, "numXboxSongs"));
+            Assert.Equal(1, GameHarness.Field<int>(game.indexingUI, "numPCSongs"));
             DateTime before = Saved();
             GameHarness.Press(game, Buttons.B);
             Settle(game, M.EgameMode_MainMenu);
@@ -426,7 +420,7 @@ namespace Game.Tests
             try
             {
                 Open(5, M.EgameMode_Indexing, false);
-                Pick(Field<CUIMenu>(game.indexingUI, "menu"), 2);
+                Pick(GameHarness.Field<CUIMenu>(game.indexingUI, "menu"), 2);
                 Thread b = new Thread(() =>
                 {
                     SpinWait.SpinUntil(() => game.keepWaiting, 30000);
@@ -447,7 +441,7 @@ namespace Game.Tests
                     Directory.Delete(l, true);
             }
             // A quick scan drops the places of the copies from the PC song's record.
-            Pick(Field<CUIMenu>(game.indexingUI, "menu"), 1);
+            Pick(GameHarness.Field<CUIMenu>(game.indexingUI, "menu"), 1);
             GameHarness.Press(game, Buttons.A);
             GameHarness.Press(game, Buttons.B);
             Settle(game, M.EgameMode_MainMenu);
@@ -465,13 +459,13 @@ namespace Game.Tests
             for (int n = 0; n < 14 && g.gameMode != M.EgameMode_MainMenu; n++)
             {
                 Assert.True(GameHarness.StepUntil(g, () => g.gameMode == M.EgameMode_MainMenu ||
-                    (g.gameMode == M.EgameMode_Diagnostic && !g.transitionUI.isTransitionActive() && Field<float>(diag, "timer") <= 0)), "stuck in " + g.gameMode);
+                    (g.gameMode == M.EgameMode_Diagnostic && !g.transitionUI.isTransitionActive() && GameHarness.Field<float>(diag, "timer") <= 0)), "stuck in " + g.gameMode);
                 GameHarness.Press(g, Buttons.A);
                 GameHarness.StepUntil(g, () => !g.transitionUI.isTransitionActive());
             }
             Settle(g, M.EgameMode_MainMenu);
-            Assert.Equal(3, Field<int>(diag, "numXboxTracks"));
-            Assert.Equal(1, Field<int>(diag, "numPCTracks"));
+            Assert.Equal(3, GameHarness.Field<int>(diag, "numXboxTracks"));
+            Assert.Equal(1, GameHarness.Field<int>(diag, "numPCTracks"));
             Assert.True(g.playerSignedIn && g.saveMgr.gameLoaded);
         }
     }

@@ -2,7 +2,6 @@ extern alias MonoGame;
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Beat_Hazard_XNA;
 using Microsoft.Xna.Framework.GamerServices;
 using MonoGame::Microsoft.Xna.Framework;
@@ -188,7 +187,7 @@ namespace Game.Tests
                 To(game, Playing);
                 game.gameMgr.incScore(0, 31000000);
                 GameHarness.Frames(game, 1);
-                var notices = (CspotEffect[])typeof(CspotEffectMgr).GetField("spotEffect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.spotEffectMgr);
+                var notices = GameHarness.Field<CspotEffect[]>(game.spotEffectMgr, "spotEffect");
                 string title = game.achievementMgr.info[(int)Enums.EAcType.EAcType_scoreOneMillion].title;
                 Assert.Contains(notices, n => n.inUse && n.type == Enums.EspotEffect.EspotEffect_achievement && n.txt == title);
                 Assert.Equal(31000000, game.statsMgr.getTotalPointsScored());

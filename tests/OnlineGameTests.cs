@@ -3,7 +3,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using Beat_Hazard_XNA;
 using Microsoft.Xna.Framework.GamerServices;
 using RakNet;
@@ -43,13 +42,13 @@ namespace Game.Tests
         public void TwoCopiesMeetInAPublicGamePlayARoundAndReturnToTheRoom()
         {
             StartBoth("public");
-            Choose(game, Field<CUIMenu>(game.lobbyStartUI, "menu"), 1); // Create Public Game
+            Choose(game, GameHarness.Field<CUIMenu>(game.lobbyStartUI, "menu"), 1); // Create Public Game
             Assert.True(Until(game, () => game.gameMode == Enums.EgameMode.EgameMode_LobbyRoom, 10), "no room");
             Await("sees " + hostTag);
             Await("in room");
 
             // A picks the track both have, then co-op and the third difficulty; B's room shows them.
-            CUIMenu tracks = Field<CUIMenu>(game.lobbyRoomUI, "trackMenu");
+            CUIMenu tracks = GameHarness.Field<CUIMenu>(game.lobbyRoomUI, "trackMenu");
             Assert.True(Until(game, () => FindItem(tracks, "Beat Test") >= 0, 20), "the shared track was not matched");
             for (int i = 0; i <= tracks.getNumItems() && tracks.getSelectIdx() != FindItem(tracks, "Beat Test"); i++)
                 GameHarness.Press(game, Buttons.DPadDown);
@@ -62,7 +61,7 @@ namespace Game.Tests
             Assert.False(game.head2head);
 
             GameHarness.Press(game, Buttons.A);
-            Assert.True(Until(game, () => Field<Enums.EonlineMode>(game.onlineMgr, "onlineMode") == Enums.EonlineMode.EonlineMode_PlayingGame, 10), "A did not start");
+            Assert.True(Until(game, () => GameHarness.Field<Enums.EonlineMode>(game.onlineMgr, "onlineMode") == Enums.EonlineMode.EonlineMode_PlayingGame, 10), "A did not start");
             Await("playing");
             Assert.True(Until(game, () => game.gameMode == Enums.EgameMode.EgameMode_Playing && game.shipMgr.ship[1].inUse, 20), "A does not play");
             Vector2 start = game.shipMgr.ship[1].getPos();
@@ -79,20 +78,20 @@ namespace Game.Tests
         public void AnInvitedCopyJoinsAPrivateGameAndItsQuitDropsTheHost()
         {
             StartBoth("invite");
-            Choose(game, Field<CUIMenu>(game.lobbyStartUI, "menu"), 2); // Create Private Game
+            Choose(game, GameHarness.Field<CUIMenu>(game.lobbyStartUI, "menu"), 2); // Create Private Game
             Assert.True(Until(game, () => game.gameMode == Enums.EgameMode.EgameMode_LobbyRoom, 10), "no room");
             Await("ready");
             Assert.True(Until(game, () => game.buttonBarUI.isButtonActive(Enums.Ebuttons.Ebuttons_Y), 10), "no invite prompt");
             GameHarness.Press(game, Buttons.Y);
             Await("in room");
 
-            Assert.True(Until(game, () => game.lobbyMgr.connected() && Field<CUIMenu>(game.lobbyRoomUI, "trackMenu").getNumItems() > 1, 20), "no tracks matched");
+            Assert.True(Until(game, () => game.lobbyMgr.connected() && GameHarness.Field<CUIMenu>(game.lobbyRoomUI, "trackMenu").getNumItems() > 1, 20), "no tracks matched");
             GameHarness.Press(game, Buttons.DPadDown); // the first track
             GameHarness.Press(game, Buttons.A);
             Await("playing");
             Await("quit");
             Assert.True(Until(game, () => game.gameMode == Enums.EgameMode.EgameMode_Error, 10), "A was not told");
-            Assert.Equal(game.strings.PLAYERHASLEFTTHEGAME, Field<string>(game.errorUI, "errorMsg1"));
+            Assert.Equal(game.strings.PLAYERHASLEFTTHEGAME, GameHarness.Field<string>(game.errorUI, "errorMsg1"));
             Assert.True(game.onlineMgr.connectionDropped());
         }
 
@@ -126,12 +125,12 @@ namespace Game.Tests
                 b = ToLobbyStart(args[4]);
                 if (args[2] == "public")
                 {
-                    Choose(b, Field<CUIMenu>(b.lobbyStartUI, "menu"), 0); // Search For Games
+                    Choose(b, GameHarness.Field<CUIMenu>(b.lobbyStartUI, "menu"), 0); // Search For Games
                     int found = -1;
                     Until(b, () => b.lobbyMgr.isRoomDataReady() && ((found = Listed(b, args[3])) >= 0 || Refresh(b)), 30);
                     Check(found >= 0, "no game found");
                     Tell("sees " + b.lobbyMgr.getSearchRoomName(found));
-                    Choose(b, Field<CUIMenu>(b.lobbyListUI, "menu"), found);
+                    Choose(b, GameHarness.Field<CUIMenu>(b.lobbyListUI, "menu"), found);
                 }
                 else
                 {
@@ -142,9 +141,9 @@ namespace Game.Tests
                 string details = "";
                 Check(Until(b, () =>
                 {
-                    string now = Field<CUIMenuHoz>(b.lobbyRoomUI, "modeMenu").getSelectIdx() + " " + Field<CUIMenuHoz>(b.lobbyRoomUI, "diffMenu").getSelectIdx();
+                    string now = GameHarness.Field<CUIMenuHoz>(b.lobbyRoomUI, "modeMenu").getSelectIdx() + " " + GameHarness.Field<CUIMenuHoz>(b.lobbyRoomUI, "diffMenu").getSelectIdx();
                     if (now != details && args[2] == "public") Tell("details " + (details = now));
-                    return Field<Enums.EonlineMode>(b.onlineMgr, "onlineMode") == Enums.EonlineMode.EonlineMode_PlayingGame;
+                    return GameHarness.Field<Enums.EonlineMode>(b.onlineMgr, "onlineMode") == Enums.EonlineMode.EonlineMode_PlayingGame;
                 }, 60), "not started");
                 Tell("playing");
                 Check(Until(b, () => b.gameMode == Enums.EgameMode.EgameMode_Playing && b.shipMgr.ship[1].inUse, 20), "does not play");
@@ -172,7 +171,7 @@ namespace Game.Tests
             }
             catch (Exception e)
             {
-                Tell("failed: " + e.Message + (b == null ? "" : " in " + b.gameMode + " " + Field<string>(b.errorUI, "errorMsg1")));
+                Tell("failed: " + e.Message + (b == null ? "" : " in " + b.gameMode + " " + GameHarness.Field<string>(b.errorUI, "errorMsg1")));
                 return 1;
             }
             finally
@@ -196,7 +195,7 @@ namespace Game.Tests
         static Game1 ToLobbyStart(string musicDir = null)
         {
             Game1 g = StartupTests.StartToMainMenu(GameHarness.NewSaveDir(), musicDir ?? MusicDir());
-            Choose(g, Field<CUIMenu>(g.mainMenuUI, "mainMenu"), 103); // Online Play
+            Choose(g, GameHarness.Field<CUIMenu>(g.mainMenuUI, "mainMenu"), 103); // Online Play
             Check(Until(g, () => g.gameMode == Enums.EgameMode.EgameMode_LobbyStart && !g.transitionUI.isTransitionActive() && g.lobbyMgr.loggedIn(), 10), "no lobby");
             return g;
         }
@@ -259,11 +258,6 @@ namespace Game.Tests
                 g.RunOneFrame();
             }
             return true;
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
     }
 }
