@@ -201,7 +201,7 @@ namespace Beat_Hazard_XNA
             float v1, v2;
             int i;
             int t;
-            float i1, i2;
+            float complete1, complete2;
 
             bool swapSongs;
             bool v1tiesOntoV2;
@@ -230,8 +230,8 @@ namespace Beat_Hazard_XNA
                 v1 = v2 = 0;
                 s1 = s2 = null;
 
-                i1 = ss1.percentComplete;
-                i2 = ss2.percentComplete;
+                complete1 = ss1.percentComplete;
+                complete2 = ss2.percentComplete;
 
                 switch (sortType)
                 {
@@ -285,7 +285,7 @@ namespace Beat_Hazard_XNA
 
                 if (swapSongs == false)
                 {
-                    if (v1tiesOntoV2 == true && i1 < i2)
+                    if (v1tiesOntoV2 == true && complete1 < complete2)
                     {
                         swapSongs = true;
                     }
