@@ -517,7 +517,9 @@ namespace Beat_Hazard_XNA
                     }
                 }
                 else
+                {
                     waitingForDeviceSelect = false;
+                }
             }
             else
             {
