@@ -66,7 +66,7 @@ namespace Game.Tests
             GameHarness.Press(game, Buttons.A);
             To(game, Playing);
             GameHarness.Frames(game, 60);
-            GameHarness.StepUntil(game, () => !game.isEitherPlayersDying());
+            GameHarness.StepUntil(game, () => !game.isEitherPlayersDying() && game.shipMgr.ship[0].invincibleTimer <= 0, 2000); // a ship back from a death takes none for 4 s
             game.gameMgr.incScore(0, score);
             game.gameMgr.setCurrNumLives(0, 0);
             game.shipMgr.ship[0].killShip(-1, false);
