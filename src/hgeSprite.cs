@@ -137,7 +137,7 @@ namespace Beat_Hazard_XNA
             else
             {
                 textureWidth = game.spriteMgr.getSpriteWidth((Enums.Esprite)spriteID);
-                textureHeight = game.spriteMgr.getSpriteWidth((Enums.Esprite)spriteID);
+                textureHeight = game.spriteMgr.getSpriteHeight((Enums.Esprite)spriteID);
             }
 
             // Normalised texture coordinates; SetTexture divides by textureWidth and
