@@ -70,6 +70,12 @@ namespace Beat_Hazard_XNA
             buttonSprites[(int)EbuttonSprite.EbuttonSprite_RBumper] = game.spriteMgr.loadSprite("xbox_RBumper");
             buttonSprites[(int)EbuttonSprite.EbuttonSprite_LBumper] = game.spriteMgr.loadSprite("xbox_LBumper");
             buttonSprites[(int)EbuttonSprite.EbuttonSprite_Dpad] = game.spriteMgr.loadSprite("xboxDpad");
+
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_Esc] = game.spriteMgr.loadSprite("pcEsc");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_Enter] = game.spriteMgr.loadSprite("pcEnter");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_V] = game.spriteMgr.loadSprite("pcV");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_N] = game.spriteMgr.loadSprite("pcN");
+            buttonSprites[(int)EbuttonSprite.EbuttonSprite_H] = game.spriteMgr.loadSprite("pcH");
             setXboxButtons();
 
             return true;
